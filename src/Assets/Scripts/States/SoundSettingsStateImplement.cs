@@ -1,0 +1,64 @@
+using Common;
+using UnityEngine;
+
+namespace App {
+    /// <summary>
+    /// 「サウンド設定」状態の実装クラス
+    /// </summary>
+    public class SoundSettingsStateImplement : StateImplementBase {
+        // 構築するテクスチャグループのビルド情報テーブル
+        private static readonly Global.TextureBuildInfo[] TEXTURE_BUILD_INFO_TABLE = new Global.TextureBuildInfo[0];
+
+        // 構築するフォントグループのビルド情報テーブル
+        private static readonly Global.FontBuildInfo[] FONT_BUILD_INFO_TABLE = new Global.FontBuildInfo[0];
+
+        // 構築するアニメーショングループのビルド情報テーブル
+        private static readonly Global.AnimationBuildInfo[] ANIMATION_BUILD_INFO_TABLE = new Global.AnimationBuildInfo[0];
+
+        // 構築するメッシュグループのビルド情報テーブル
+        private static readonly Global.MeshBuildInfo[] MESH_BUILD_INFO_TABLE = new Global.MeshBuildInfo[0];
+
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        public SoundSettingsStateImplement() {
+        }
+
+        /// <summary>
+        /// 「サウンド設定」状態を取得します
+        /// </summary>
+        public SoundSettingsState getSoundSettingsState() {
+            return getState() as SoundSettingsState;
+        }
+
+        /// <summary>
+        /// ステートがスタートした時のメソッド
+        /// </summary>
+        public override void onStateStart(StateManager.StateId prevStateId, object origin) {
+            Debug.Log(string.Format("App.SoundSettingsStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
+
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
+        }
+
+        /// <summary>
+        /// ステートが終了する時のメソッド
+        /// </summary>
+        public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
+            Debug.Log(string.Format("App.SoundSettingsStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
+
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.SoundSettings);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.SoundSettings);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.SoundSettings);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.SoundSettings);
+        }
+
+        /// <summary>
+        /// ステートがアップデートしている時のメソッド
+        /// </summary>
+        public override void update() {
+        }
+    }
+}

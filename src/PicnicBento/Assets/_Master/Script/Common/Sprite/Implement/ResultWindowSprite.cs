@@ -1,0 +1,44 @@
+using UnityEngine;
+using Common;
+
+namespace App
+{
+  /// <summary>
+  /// リザルトウィンドウスプライトクラス
+  /// </summary>
+  public class ResultWindowSprite : SimpleSprite
+  {
+    /// <summary>
+    /// スプライトを生成
+    /// </summary>
+    public static ResultWindowSprite createSprite(MainFrame mainFrame)
+    {
+      ResultWindowSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(ResultWindowSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject()) as ResultWindowSprite;
+      return sprite;
+    }
+
+    /// <summary>
+    /// 初期化
+    /// </summary>
+    public override void initialize()
+    {
+      base.initialize();
+
+      this.setSpritePatternTextureSizeAutoFit(true);
+
+      // テクスチャを取得
+      SpriteTexture spriteTexture = getMainFrame().getTextureManager().getSpriteTexture((uint)Global.TextureId.ResultWindow);
+      // テクスチャをセット
+      setSpriteTexture(spriteTexture);
+      this.setLayoutDisplayPriority(940);
+    }
+
+    /// <summary>
+    /// 解放
+    /// </summary>
+    public override void release()
+    {
+      base.release();
+    }
+  }
+}
