@@ -130,8 +130,8 @@ namespace App
             takoyakiTask = takoyakiManagerTask.addTakoyaki(holePosition);
             takoyakiTask.relateToHotPlate(holeIndex);
 
-            getMainFrame().getSoundManager().playSE((int)Global.CueId.InGame_AddTakoyaki, -1, 1.0f, 0, 1.0f);
-            getMainFrame().getSoundManager().playSE((int)Global.CueId.InGame_LostAMeatBall, -1, 1.0f, 0, 1.0f);
+            getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.TANE, -1, 1.0f, 0, 1.0f);
+            getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.TANE, -1, 1.0f, 0, 1.0f);
         }
 
         /// <summary>

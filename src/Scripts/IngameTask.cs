@@ -313,7 +313,7 @@ namespace App
             case MainStep.PlayEndInitializing:
                 // プレイ終了の初期化.
                 m_MessageShowTask.showMessage(IngameCommon.MessageTextPattern.End, PLAY_END_MESSAGE_SHOW_FRAME_COUNT);
-                getMainFrame().getSoundManager().playSE((int)Global.CueId.InGame_FinishBGM, -1, 1.0f, 0, 1.0f);
+                getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.END, -1, 1.0f, 0, 1.0f);
                 m_MainStep = MainStep.PlayEndMessageShowing;
                 break;
 

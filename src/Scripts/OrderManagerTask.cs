@@ -82,10 +82,10 @@ namespace App
                 int progressFrameCount = orderedFrame - remainingPlayFrame;
                 int orderOkScore = IngameCommon.calculateOrderOkScore(orderedTakoyakiCount, progressFrameCount);
                 ingameTask.addScore(orderOkScore);
-                getMainFrame().getSoundManager().playSE((int)Global.CueId.InGame_OrderComplete, -1, 1.0f, 0, 1.0f);
+                getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.OK, -1, 1.0f, 0, 1.0f);
             } else {
                 ingameTask.addScore(IngameCommon.ORDER_WRONG_PENALTY_SCORE);
-                getMainFrame().getSoundManager().playSE((int)Global.CueId.InGame_WrongTakoyaki, -1, 1.0f, 0, 1.0f);
+                getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.MISS, -1, 1.0f, 0, 1.0f);
             }
 
             removeOrder(orderTask);

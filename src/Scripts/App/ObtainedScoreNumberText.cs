@@ -29,7 +29,7 @@ namespace App
 			}
 			// プラスとマイナスでフォントを切り替え
 			m_ObtainedScore = obtainedScore;
-			FontBase font = getMainFrame().getFontManager().getFont( ( uint )( ( m_ObtainedScore >= 0 ) ? IngameCommon.FontKind.TakoyakiScorePlus : IngameCommon.FontKind.TakoyakiScoreMinus ) );
+			FontBase font = getMainFrame().getFontManager().getFont( ( uint )( ( m_ObtainedScore >= 0 ) ? Global.FontId.ObtainedPlusScoreNumber : Global.FontId.ObtainedMinusScoreNumber ) );
 			setFont( font );
 			// 内容反映
 			applyContent();
@@ -44,7 +44,7 @@ namespace App
 		{
 			base.initialize();
 			// 描画優先度
-			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.ObtainedScore );
+			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.ObtainedScoreNumber );
 			// アンカー設定
 			setAnchorX( TextBase.AnchorX.Right );
 			setAnchorY( TextBase.AnchorY.Middle );

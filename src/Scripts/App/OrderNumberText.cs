@@ -40,10 +40,10 @@ namespace App
 		{
 			base.initialize();
 			// フォント設置
-			FontBase font = getMainFrame().getFontManager().getFont( ( uint )IngameCommon.FontKind.OrderCount );
+			FontBase font = getMainFrame().getFontManager().getFont( ( uint )Global.FontId.OrderNumber );
 			setFont( font );
 			// 描画優先度
-			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.OrderCount );
+			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.OrderNumber );
 			// アンカー設定
 			setAnchorX( TextBase.AnchorX.Center );
 			setAnchorY( TextBase.AnchorY.Middle );

@@ -40,10 +40,10 @@ namespace App
 		{
 			base.initialize();
 			// フォント設置
-			FontBase font = getMainFrame().getFontManager().getFont( ( uint )IngameCommon.FontKind.ResultScore );
+			FontBase font = getMainFrame().getFontManager().getFont( ( uint )Global.FontId.ResultNumber );
 			setFont( font );
 			// 描画優先度
-			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.ResultScore );
+			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.ResultScoreNumber );
 			// アンカー設定
 			setAnchorX( TextBase.AnchorX.Right );
 			setAnchorY( TextBase.AnchorY.Middle );

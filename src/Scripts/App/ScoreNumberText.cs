@@ -40,10 +40,10 @@ namespace App
 		{
 			base.initialize();
 			// フォント設置
-			FontBase font = getMainFrame().getFontManager().getFont( ( uint )IngameCommon.FontKind.Score );
+			FontBase font = getMainFrame().getFontManager().getFont( ( uint )Global.FontId.ScoreNumber );
 			setFont( font );
 			// 描画優先度
-			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.Score );
+			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.ScoreNumber );
 			// アンカー設定
 			setAnchorX( TextBase.AnchorX.Right );
 			setAnchorY( TextBase.AnchorY.Middle );

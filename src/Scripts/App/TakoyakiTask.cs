@@ -67,7 +67,7 @@ namespace App
 			// 丸めた状態に変更
 			changeRoundLevel( IngameCommon.TakoyakiRoundLevel.Ball );
 			// SE
-			getMainFrame().getSoundManager().playSE( ( int )IngameCommon.SoundKind.Turn );
+			getMainFrame().getSoundManager().playSE( ( int )SoundSeList.SE_NO.TURN );
 			// 成功
 			return( true );
 		}
@@ -93,7 +93,7 @@ namespace App
 			// ソースで反応させる
 			reactTouch();
 			// SE
-			getMainFrame().getSoundManager().playSE( ( int )IngameCommon.SoundKind.Power );
+			getMainFrame().getSoundManager().playSE( ( int )SoundSeList.SE_NO.FURIKAKE );
 			// 成功
 			return( true );
 		}
@@ -363,7 +363,7 @@ namespace App
 				changeFriedLevel( IngameCommon.TakoyakiFriedLevel.Charred );
 				showPopEffect( IngameCommon.PopEffectKind.BlackSmoke );
 				// SE
-				getMainFrame().getSoundManager().playSE( ( int )IngameCommon.SoundKind.Charred );
+				getMainFrame().getSoundManager().playSE( ( int )SoundSeList.SE_NO.COOK );
 				return;
 			}
 			// 未加熱なら
@@ -375,7 +375,7 @@ namespace App
 					changeFriedLevel( IngameCommon.TakoyakiFriedLevel.HalfFried );
 					showPopEffect( IngameCommon.PopEffectKind.Steam );
 					// SE
-					getMainFrame().getSoundManager().playSE( ( int )IngameCommon.SoundKind.Charred );
+					getMainFrame().getSoundManager().playSE( ( int )SoundSeList.SE_NO.COOK );
 				}
 				return;
 			}
@@ -393,7 +393,7 @@ namespace App
 						changeFriedLevel( IngameCommon.TakoyakiFriedLevel.Fried );
 						showPopEffect( IngameCommon.PopEffectKind.Steam );
 						// SE
-						getMainFrame().getSoundManager().playSE( ( int )IngameCommon.SoundKind.Charred );
+						getMainFrame().getSoundManager().playSE( ( int )SoundSeList.SE_NO.COOK );
 					}
 				}
 			}

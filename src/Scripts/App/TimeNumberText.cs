@@ -40,10 +40,10 @@ namespace App
 		{
 			base.initialize();
 			// フォント設置
-			FontBase font = getMainFrame().getFontManager().getFont( ( uint )IngameCommon.FontKind.Time );
+			FontBase font = getMainFrame().getFontManager().getFont( ( uint )Global.FontId.TimeNumber );
 			setFont( font );
 			// 描画優先度
-			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.Time );
+			setLayoutDisplayPriority( ( ushort )IngameCommon.DisplayPriority.TimeNumber );
 			// アンカー設定
 			setAnchorX( TextBase.AnchorX.Right );
 			setAnchorY( TextBase.AnchorY.Middle );

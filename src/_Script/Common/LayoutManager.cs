@@ -162,7 +162,7 @@ namespace Common
         /// <param name="force">強制的に切り替えるのかどうか</param>
         /// <param name="optionParameter"></param>
         /// <returns></returns>
-        public LayoutBase changeLayout(LayoutLayer layoutLayer, LayoutId layoutId, bool force, object optionParameter = null)
+        public LayoutBase changeLayout(LayoutLayer layoutLayer, LayoutId layoutId, bool force = false, object optionParameter = null)
         {
             // 生成済みのGameObjectレイアウトを取得
             LayoutBase oldLayout = getCurrentLayout(layoutLayer);

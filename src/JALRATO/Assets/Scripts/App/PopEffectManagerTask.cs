@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Common;
-using IngameCommon;
+using static App.IngameCommon;
 
 namespace App
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Common;
-using IngameCommon;
+using static App.IngameCommon;
 
 namespace App
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Common;
-using IngameCommon;
+using static App.IngameCommon;
 
 namespace App
 {
@@ -256,7 +256,7 @@ namespace App
 		//
 		private void applyTextContents()
 		{
-			ResultTextPattern resultTextPattern = IngameCommon.IngameCommon.decideResultTextEvaluation(m_Score);
+			ResultTextPattern resultTextPattern = IngameCommon.decideResultTextEvaluation(m_Score);
 			m_ResultTextSprite.setResultTextPattern(resultTextPattern);
 		}
 		

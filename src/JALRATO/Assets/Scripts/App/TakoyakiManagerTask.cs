@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Common;
-using IngameCommon;
+using static App.IngameCommon;
 
 namespace App
 {
@@ -276,7 +276,7 @@ namespace App
 			//
 			// 得点の減算
 			//
-			ingameTask.addScore(IngameCommon.IngameCommon.TAKOYAKI_CHARRED_PENALTY_SCORE);
+			ingameTask.addScore(IngameCommon.TAKOYAKI_CHARRED_PENALTY_SCORE);
 			
 			//
 			// 削除
@@ -286,7 +286,7 @@ namespace App
 			//
 			// 簡易効果音の再生
 			//
-			getMainFrame().getSoundManager().playSE(SESheetID.MY_HOME_COMMON_003, -1, 1.0f, 0, 1.0f);
+			getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.MISS, -1, 1.0f, 0, 1.0f);
 		}
 		
 		// たこ焼きの持ち上げ移動処理
@@ -350,7 +350,7 @@ namespace App
 				// 置き移動先がトレイの上の場所であるか調べる
 				//
 				TrayManagerTask trayManagerTask = TrayManagerTask.getTask(getMainFrame());
-				TrayTask placeTrayTask = trayManagerTask.findTrayAtPosition(resultPosition, IngameCommon.IngameCommon.TAKOYAKI_HIT_RADIUS);
+				TrayTask placeTrayTask = trayManagerTask.findTrayAtPosition(resultPosition, IngameCommon.TAKOYAKI_HIT_RADIUS);
 				if(placeTrayTask != null)
 				{
 					//
@@ -373,7 +373,7 @@ namespace App
 						//
 						// 簡易効果音の再生
 						//
-						getMainFrame().getSoundManager().playSE(SESheetID.MY_HOME_COMMON_005, -1, 1.0f, 0, 1.0f);
+						getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.NARABERU, -1, 1.0f, 0, 1.0f);
 						
 						//
 						// 終了
@@ -403,7 +403,7 @@ namespace App
 
 						//
 						// 簡易効果音の再生
-						getMainFrame().getSoundManager().playSE(SESheetID.MY_HOME_COMMON_005, -1, 1.0f, 0, 1.0f);
+						getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.NARABERU, -1, 1.0f, 0, 1.0f);
 						
 						//
 						// 終了
@@ -544,8 +544,8 @@ namespace App
 					//
 					// 範囲確認
 					//
-					float radius0 = IngameCommon.IngameCommon.TAKOYAKI_HIT_RADIUS;
-					float radius1 = IngameCommon.IngameCommon.TAKOYAKI_HIT_RADIUS;
+					float radius0 = IngameCommon.TAKOYAKI_HIT_RADIUS;
+					float radius1 = IngameCommon.TAKOYAKI_HIT_RADIUS;
 					float distance = Vector2.Distance(aggressorPosition, victimPosition);
 					if(distance >= radius0 + radius1)continue;
 					
@@ -590,7 +590,7 @@ namespace App
 				// 距離を見る
 				//
 				float candidateBlock = Vector2.Distance(position, candidatePosition);
-				if(candidateBlock > searchRadius + IngameCommon.IngameCommon.TAKOYAKI_HIT_RADIUS)continue;
+				if(candidateBlock > searchRadius + IngameCommon.TAKOYAKI_HIT_RADIUS)continue;
 				if(result != null && blockResult <= candidateBlock)continue;
 				result = candidate;
 				blockResult = candidateBlock;

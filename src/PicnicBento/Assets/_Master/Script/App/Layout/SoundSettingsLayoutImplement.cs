@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Common;
-using Model;
 
 namespace App
 {
@@ -122,10 +121,10 @@ namespace App
     {
       switch(eventId)
       {
-        case SoundSettingsState.EVENT_ID_BGM_ON_OFF_BUTTON_SELECT:
+        case (uint)SoundSettingsLayout.EventId.BgmOnOffRefresh:
           refreshBgmOnOffButtonTexture();
           break;
-        case SoundSettingsState.EVENT_ID_SE_ON_OFF_BUTTON_SELECT:
+        case (uint)SoundSettingsLayout.EventId.SeOnOffRefresh:
           refreshSeOnOffButtonTexture();
           break;
       }

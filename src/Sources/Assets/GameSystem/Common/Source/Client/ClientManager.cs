@@ -14,7 +14,7 @@ namespace Common
 		}
 
 		/// <summary>HTTP用クライアントを生成する</summary>
-		public HttpClient createHttpClient(uint uniqueId, uint groupNumber, string gameObjectName, GameObject parentGameObject, UnityEngine.Object prefab = null, object optionParameter = null)
+		public HttpClient createHttpClient(uint uniqueId = 0, uint groupNumber = 0, string gameObjectName = null, GameObject parentGameObject = null, UnityEngine.Object prefab = null, object optionParameter = null)
 		{
 			return createClient(typeof(HttpClient), uniqueId, groupNumber, gameObjectName, parentGameObject, prefab, optionParameter) as HttpClient;
 		}

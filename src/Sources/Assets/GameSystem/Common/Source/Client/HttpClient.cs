@@ -31,10 +31,10 @@ namespace Common
 		public Connection sendRequest(
 			string method,
 			string url,
-			Dictionary<string, string> parameterMap,
-			Dictionary<string, string> addHeaderMap,
-			Receiver receiver,
-			double cacheSavedTerm
+			Dictionary<string, string> parameterMap = null,
+			Dictionary<string, string> addHeaderMap = null,
+			Receiver receiver = null,
+			double cacheSavedTerm = -1.0
 		)
 		{
 			Connection connection = new Connection(getMainFrame(), method, url, parameterMap, addHeaderMap, receiver, cacheSavedTerm);

@@ -27,7 +27,7 @@ namespace App
       base.initialize();
 
       // テクスチャを取得
-      SpriteTexture spriteTexture = getMainFrame().getTextureManager().getSpriteTexture((uint)Global.TextureId.IngameBg);
+      SpriteTexture spriteTexture = getMainFrame().getTextureManager().getSpriteTexture((uint)Global.TextureId.GameBackground);
       // テクスチャをセット
       setSpriteTexture(spriteTexture);
       setSize(DRAW_SIZE);
