@@ -110,6 +110,11 @@ namespace Player
 			case "resume":
 				Engine.sendApplicationPause(false);
 				break;
+			case "seed":
+				// Fixes the game's random draws (the orders), so that a command file replays the same game.
+				System.Collections.IDictionary randoms = (System.Collections.IDictionary)typeof(App.IngameCommon).GetField("s_RandomGeneratorMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+				randoms[App.IngameCommon.RandomGeneratorId.OrderDecision] = new System.Random(int.Parse(words[1], CultureInfo.InvariantCulture));
+				break;
 			case "dump":
 				dump();
 				break;

@@ -116,7 +116,8 @@ namespace UnityEngine
 			}
 			foreach(MonoBehaviour behaviour in behaviours)
 			{
-				if(behaviour.m_Started && isLive(behaviour) && behaviour.enabled)
+				// a behaviour whose object was destroyed earlier in this frame is not updated again
+				if(behaviour.m_Started && isLive(behaviour) && behaviour.enabled && !s_PendingDestroy.Contains(behaviour.m_GameObject))
 				{
 					sendMessage(behaviour, "Update");
 				}

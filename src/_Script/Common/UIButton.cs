@@ -147,7 +147,7 @@ namespace Common
             }
 
             SpriteTexture spriteTexture = m_MainFrame.getTextureManager().getSpriteTexture(m_TextureUniqueId);
-            if (spriteTexture == null || !spriteTexture.isSpriteSetupCompleted())
+            if (spriteTexture == null)
             {
                 return;
             }
