@@ -13,9 +13,20 @@ namespace Tests
 		public readonly string save;
 		public readonly Player.Game game;
 
+		private static readonly string ROOT = Path.Combine(Path.GetTempPath(), "takoyaki-tests");
+
+		// The save folders of the last test run are removed when the next one starts.
+		static Run()
+		{
+			if(Directory.Exists(ROOT))
+			{
+				Directory.Delete(ROOT, true);
+			}
+		}
+
 		public Run(string save = null, string platform = null)
 		{
-			this.save = save ?? Path.Combine(Path.GetTempPath(), "takoyaki-test-" + Guid.NewGuid().ToString("N"));
+			this.save = save ?? Path.Combine(ROOT, Guid.NewGuid().ToString("N"));
 			game = new Player.Game(this.save, null, platform);
 		}
 
