@@ -135,9 +135,6 @@ namespace UnityEngine.UI
 		public enum Type
 		{
 			Simple = 0,
-			Sliced = 1,
-			Tiled = 2,
-			Filled = 3,
 		}
 
 		[SerializeField]
