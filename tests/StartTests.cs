@@ -1,6 +1,7 @@
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -118,6 +119,85 @@ namespace Tests
 			Assert.DoesNotContain("sound ", run.Do("frames 5", "dump"));
 			run.Do("resume");
 			Assert.Contains("sound common_bgm volume=1.00 loop=true", run.Do("frames 1", "dump"));
+		}
+
+		[Fact]
+		public void BgmFadesInToItsMaxVolume()
+		{
+			Run run = new Run();
+			run.Do("frames 62", "tap OkButton", "frames 2");
+			Common.SoundManager sound = run.game.mainFrame.getSoundManager();
+			sound.setBGMMaxVolume(0.5f);
+			sound.playBGM(0, 1.0f, 10, true);
+			Assert.Contains("sound common_bgm volume=0.50 loop=true", run.Do("frames 12", "dump"));
+		}
+
+		[Fact]
+		public void FadeToAPauseKeepsTheVolumeToResumeWith()
+		{
+			Common.FadeVolume fade = new Common.FadeVolume();
+			fade.setRate(0.8f);
+			fade.changeRate(0f, 2, Common.FadeVolume.FADE_NO.OUT_PAUSE);
+			Assert.Equal(Common.FadeVolume.FADE_NO.VOL, fade.FadeVolCalc());
+			Assert.Equal(Common.FadeVolume.FADE_NO.OUT_PAUSE, fade.FadeVolCalc());
+			Assert.Equal(0.8f, fade.getRate());
+		}
+
+		// A BGM list of sounds from the SE folder.
+		private sealed class SeAsBgm : Common.SoundListBase
+		{
+			private static readonly string[] NAMES = { "ok", "miss", "turn" };
+			public override string getName(int no) { return NAMES[no]; }
+			public override PARAM getParam(int no) { return new PARAM(0, Common.SoundManager.VOL_MAX, true); }
+			public override int getDataNum() { return NAMES.Length; }
+		}
+
+		// Both clips cached for the two BGM channels end up bound to the second one; a third clip
+		// then takes the cache entry whose channel no longer plays it.
+		[Fact]
+		public void NewBgmClipTakesTheCacheEntryNoChannelPlays()
+		{
+			Run run = new Run();
+			run.Do("frames 1");
+			Common.SoundManager sound = run.game.mainFrame.getSoundManager();
+			sound.setBGMDataPath(Common.SoundManager.SE_DATA_BASE_PATH);
+			sound.setBGMList(new SeAsBgm());
+			sound.playBGM(0);
+			sound.playBGM(1);
+			sound.playBGM(0);
+			sound.playBGM(0, 1.0f, 0, true);
+			sound.playBGM(2);
+			string played = run.Do("frames 1", "dump");
+			Assert.Contains("sound turn volume=1.00 loop=true", played);
+			Assert.DoesNotContain("sound ok ", played);
+		}
+
+		[Fact]
+		public void SpriteWithEditedRectKeepsAllFourBorders()
+		{
+			Run run = new Run();
+			run.Do("frames 1");
+			Common.SpriteTexture texture = run.game.mainFrame.getTextureManager().getSpriteTexture((uint)App.Global.TextureId.SplashImage);
+			Sprite sprite = texture.getSpriteObjectArray()[0];
+			texture.getSpriteObjectArray()[0] = Sprite.Create(sprite.texture, sprite.rect, new Vector2(0.5f, 0.5f), 100f, 0, SpriteMeshType.Tight, new Vector4(1, 2, 3, 4));
+			texture.setSpriteTextureRect(0, new Rect(0, 0, 8, 8));
+			Assert.Equal(new Vector4(1, 2, 3, 4), texture.getSpriteObjectArray()[0].border);
+		}
+
+		[Fact]
+		public void RenderTextureSetUpAgainOrDeletedIsDestroyed()
+		{
+			Run run = new Run();
+			run.Do("frames 1");
+			Common.SimpleRenderTexture renderTexture = run.game.mainFrame.getRenderTextureManager().createSimpleRenderTexture(0, 0);
+			renderTexture.setupRenderTexture(new Vector2Int(64, 64), RenderTextureFormat.ARGB32, Common.RenderTextureBase.DepthFormat.None);
+			RenderTexture first = renderTexture.getRenderTextureObject();
+			renderTexture.setupRenderTexture(new Vector2Int(64, 64), RenderTextureFormat.ARGB32, Common.RenderTextureBase.DepthFormat.None);
+			RenderTexture second = renderTexture.getRenderTextureObject();
+			run.game.mainFrame.getRenderTextureManager().deleteRenderTexture(renderTexture);
+			run.Do("frames 1");
+			Assert.True(first == null);
+			Assert.True(second == null);
 		}
 	}
 }

@@ -44,6 +44,7 @@ namespace Common
 
 						case FADE_NO.OUT_PAUSE:
 							out_pause_onoff = true;
+							m_NextVolRate = m_OldVolRate;	// 再開時はフェード前の音量に戻す.
 						 	break;
 					}
 					m_FadeNo = FADE_NO.NONE;
@@ -252,7 +253,7 @@ namespace Common
 			switch( m_FadeVol.FadeVolCalc() )
 			{
 				case FadeVolume.FADE_NO.VOL:
-					setVolume(m_FadeVol.CalcFadeVol());
+					m_Data.volume = m_FadeVol.CalcFadeVol();
 				 	break;
 				case FadeVolume.FADE_NO.OUT_STOP:
 					subStop();
@@ -347,6 +348,7 @@ namespace Common
 				if(isPause())
 				{
 					m_Data.UnPause();
+					setVolume(m_FadeVol.getRate());
 					setState(STATE_KIND.PLAY);
 				}
 			}

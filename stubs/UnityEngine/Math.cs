@@ -126,6 +126,11 @@ namespace UnityEngine
 
 		public static implicit operator Vector2(Vector4 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0f, 0f); }
+		public static bool operator ==(Vector4 a, Vector4 b) { return a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w; }
+		public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
+
+		public override bool Equals(object other) { return other is Vector4 v && this == v; }
+		public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
 	}
 
 	[Serializable]

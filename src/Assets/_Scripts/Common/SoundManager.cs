@@ -373,6 +373,14 @@ public class SoundManager {
           }
         }
       }
+      if (work_data == null) {
+        for (int i = 0; i < clip_data_list.Count; ++i) {
+          if (clip_data_list[i].ChannelData.getNowAudioClip() != clip_data_list[i].Clip) {
+            work_data = clip_data_list[i];
+            break;
+          }
+        }
+      }
       string base_path = m_DataBasePathList[(int)channel_type];
       string full_path = base_path + res_name;
       work_data.Clip = loadSoundData(full_path);

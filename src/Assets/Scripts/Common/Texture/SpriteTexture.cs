@@ -238,13 +238,13 @@ namespace Common
                         Rect        currentTextureRect        = spriteObject.rect;
                         Vector2     currentNormalizedPivot    = getNormalizedPivotFromSrpiteObject(spriteObject);
                         float       currentPixelsPerUnit      = spriteObject.pixelsPerUnit;
-                        Vector2     currentBorder             = spriteObject.border;
+                        Vector4     currentBorder             = spriteObject.border;
 
                         Texture2D   setTexture          = currentTexture;
                         Rect        setTextureRect      = textureRect.HasValue         ? textureRect.Value : currentTextureRect;
                         Vector2     setNormalizedPivot  = normalizedPivot.HasValue     ? normalizedPivot.Value : currentNormalizedPivot;
                         float       setPixelsPerUnit    = currentPixelsPerUnit;
-                        Vector2     setBorder           = currentBorder;
+                        Vector4     setBorder           = currentBorder;
 
                         // 全て一致してたら編集不要なのでそのまま返す.
                         if(currentTexture == setTexture && currentTextureRect == setTextureRect && currentNormalizedPivot == setNormalizedPivot && currentPixelsPerUnit == setPixelsPerUnit && currentBorder == setBorder)

@@ -27,6 +27,7 @@ namespace Common
 		/// <param name="depthFormat">レンダーテクスチャに割り当てるデプスフォーマット.</param>
 		public void setupRenderTexture( Vector2Int textureSize, RenderTextureFormat colorFormat, DepthFormat depthFormat )
 		{
+			releaseRenderTexture();
 			m_RenderTextureObject = new RenderTexture( textureSize.x, textureSize.y, (int)depthFormat, colorFormat );
 		}
 
@@ -40,6 +41,7 @@ namespace Common
 				return;
 			}
 
+			UnityEngine.Object.Destroy( m_RenderTextureObject );
 			m_RenderTextureObject = null;
 		}
 
@@ -65,6 +67,7 @@ namespace Common
 		/// </summary>
 		public override void release()
 		{
+			releaseRenderTexture();
 			base.release();
 		}
 	}
