@@ -77,6 +77,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ContinueLeavesOffWhatWasOffBeforeThePause()
+		{
+			Run run = Play();
+			run.Do("frames 130");
+			Common.MainFrame mainFrame = run.game.mainFrame;
+			Common.TaskBase off = mainFrame.getTaskManager().findGroupTask((uint)App.Global.GroupId.Ingame).Last(task => task != Game(run));
+			off.enabled = false;
+			run.Do("tap PauseButton", "frames 2", "tap ContinueButton", "frames 2");
+			Assert.False(off.enabled);
+			Assert.True(Game(run).enabled);
+		}
+
+		[Fact]
 		public void RetryFromPauseStartsAFreshGameThatRuns()
 		{
 			Run run = Play();

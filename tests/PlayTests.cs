@@ -215,5 +215,17 @@ namespace Tests
 			Assert.Equal("-2000", Text(run.Line("ObtainedScoreNumberText")));
 			Assert.Equal((score - 2000).ToString(), Text(run.Line("ScoreNumberText")));
 		}
+
+		// On a screen taller than the game, the game's top edge sits below the upper margin.
+		[Fact]
+		public void TouchOnATallScreenIsTakenPastTheMargin()
+		{
+			Run run = new Run();
+			run.Do("frames 1");
+			Engine.setScreenSize(960, 2004);
+			run.game.mainFrame.mainScreenRectTransform.sizeDelta = new Vector2(960, 2004);
+			Vector2 top = run.game.mainFrame.getInputManager().makeGamePos(new Vector3(480, 2004 - 150, 0));
+			Assert.Equal(0f, top.y, 0.01f);
+		}
 	}
 }

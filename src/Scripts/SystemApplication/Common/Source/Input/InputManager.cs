@@ -116,7 +116,7 @@ namespace Common {
 				} else {
 					float offset_y = (screen_rect.height - MainFrame.GAME_RESOLUTION_HEIGHT) / 2.0f;
 					game_pos.x = viewport_pos.x * MainFrame.GAME_RESOLUTION_WIDTH;
-					game_pos.y = (1.0f - viewport_pos.y) * screen_rect.height + offset_y;
+					game_pos.y = (1.0f - viewport_pos.y) * screen_rect.height - offset_y;
 				}
 			}
 

@@ -152,6 +152,11 @@ namespace Common {
 						return false;
 					}
 
+					// 停止前から無効なものは対象外（再開時に有効にしない）
+					if(behaviour.enabled == false) {
+						return false;
+					}
+
 					return true;
 				});
 
