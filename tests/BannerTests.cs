@@ -50,7 +50,7 @@ namespace Tests
 						{
 							HttpListenerContext context = listener.GetContext();
 							string path = context.Request.Url.AbsolutePath;
-							requests.AddOrUpdate(path, 1, (_, n) => n + 1);
+							requests.AddOrUpdate(path + context.Request.Headers["X-Test"], 1, (_, n) => n + 1);
 							byte[] body = path == GalleryPath ? Gallery : Banner;
 							context.Response.ProtocolVersion = version;
 							context.Response.StatusCode = status;
@@ -197,6 +197,24 @@ namespace Tests
 			client.sendRequest(HttpCommon.REQUEST_METHOD_GET, url, null, null, null, 0.5);
 			run.Do("frames 2");
 			Assert.Equal(2, server.Count("/term.png"));
+		}
+
+		// A GET hands its extra headers on; a term of zero takes nothing from the cache.
+		[Fact]
+		public void GetSendsItsHeadersAndTermZeroFetchesAgain()
+		{
+			using Server server = new Server();
+			Run run = new Run();
+			run.Do("frames 1");
+			Common.HttpClient client = run.game.mainFrame.getTextureManager().getHttpClient();
+			Dictionary<string, string> headers = new Dictionary<string, string> { ["X-Test"] = "1" };
+			client.sendRequest(HttpCommon.REQUEST_METHOD_GET, "https://cdn.example/header.png", null, headers);
+			run.Do("frames 2");
+			Assert.Equal(1, server.Count("/header.png1"));
+
+			client.sendRequest(HttpCommon.REQUEST_METHOD_GET, "https://cdn.example/header.png", null, headers, null, 0.0);
+			run.Do("frames 2");
+			Assert.Equal(2, server.Count("/header.png1"));
 		}
 	}
 }

@@ -101,7 +101,7 @@ namespace Common
 					if( m_RequestURL == null ) throw new ConnectionException("Invalid request URL!");
 
 					// キャッシュ確認
-					ConnectionCacheEntryContents cacheEntryContents = s_ConnectionCacheManager.findCache(
+					ConnectionCacheEntryContents cacheEntryContents = m_CacheSavedTerm == 0.0 ? null : s_ConnectionCacheManager.findCache(
 						new ConnectionCacheEntryKey(m_RequestMethod, m_RequestURL, m_RequestParameterMap, m_RequestAddHeaderMap)
 					);
 					if( cacheEntryContents != null )
@@ -156,7 +156,7 @@ namespace Common
 								oURLGet = oBuilder.ToString();
 							}
 							// リクエスト生成・リクエスト開始
-							m_WWWObject = new WWW(oURLGet);
+							m_WWWObject = m_RequestAddHeaderMap != null ? new WWW(oURLGet, null, m_RequestAddHeaderMap) : new WWW(oURLGet);
 						}
 						// POSTリクエスト作成
 						else if( string.Compare(m_RequestMethod, HttpCommon.REQUEST_METHOD_POST, true) == 0 )
