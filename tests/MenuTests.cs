@@ -122,6 +122,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AboutReviewOnAnIPhoneOpensTheAppStore()
+		{
+			Run run = Title("IPhonePlayer");
+			run.Do("tap AboutButton", "frames 2");
+			Assert.Contains("OpenURL: " + run.game.mainFrame.getAppStoreUrl(), run.Do("tap ReviewButton", "frames 1"));
+		}
+
+		[Fact]
 		public void FacilityOpensTheOfficialSiteAndClosesToTitle()
 		{
 			Run run = Title();

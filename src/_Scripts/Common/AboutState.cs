@@ -79,7 +79,7 @@ namespace Common
             }
             else if (m_AboutLayout.getReviewButton().isTap())
             {
-                Application.OpenURL(getStateManager().getMainFrame().getGooglePlayStoreUrl());
+                Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? getStateManager().getMainFrame().getAppStoreUrl() : getStateManager().getMainFrame().getGooglePlayStoreUrl());
             }
             else if (m_AboutLayout.getGameGalleryButton().isTap())
             {
