@@ -34,7 +34,7 @@ namespace App {
 
             setSize(DRAW_SIZE);
 
-            setLayoutDisplayPriority(130);
+            setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.TimeCaption);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace App {
 
             setSize(DRAW_SIZE);
 
-            setLayoutDisplayPriority(200);
+            setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.Tray);
         }
 
         /// <summary>

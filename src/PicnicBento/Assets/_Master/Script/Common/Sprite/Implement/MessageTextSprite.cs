@@ -49,7 +49,7 @@ namespace App
       SpriteTexture spriteTexture = getMainFrame().getTextureManager().getSpriteTexture((uint)Global.TextureId.MessageText);
       // テクスチャをセット
       setSpriteTexture(spriteTexture);
-      this.setLayoutDisplayPriority(950);
+      this.setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.MessageText);
     }
 
     /// <summary>

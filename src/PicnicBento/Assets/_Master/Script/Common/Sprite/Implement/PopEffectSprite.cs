@@ -58,7 +58,7 @@ namespace App
       setSpriteTexture(spriteTexture);
       // 描画サイズを設定
       this.setSize(popEffectKindInfo.drawSize);
-      this.setLayoutDisplayPriority(350);
+      this.setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.PopEffect);
 
       // 描画用のキーフレームアニメーションコントローラを生成
       m_KeyFrameAnimCtrl = getMainFrame().getAnimCtrlManager().createKeyFrameAnimCtrl(0, Global.LAYER_BG);

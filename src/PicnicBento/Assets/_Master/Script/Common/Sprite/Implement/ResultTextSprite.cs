@@ -49,7 +49,7 @@ namespace App
       SpriteTexture spriteTexture = getMainFrame().getTextureManager().getSpriteTexture((uint)Global.TextureId.ResultText);
       // テクスチャをセット
       setSpriteTexture(spriteTexture);
-      this.setLayoutDisplayPriority(942);
+      this.setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.ResultText);
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ namespace App
       SpriteTexture spriteTexture = getMainFrame().getTextureManager().getSpriteTexture((uint)Global.TextureId.ResultWindow);
       // テクスチャをセット
       setSpriteTexture(spriteTexture);
-      this.setLayoutDisplayPriority(940);
+      this.setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.ResultWindow);
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ namespace App
       // テクスチャをセット
       setSpriteTexture(spriteTexture);
       setSize(DRAW_SIZE);
-      setLayoutDisplayPriority(120);
+      setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.ScoreBoard);
     }
 
     /// <summary>
