@@ -22,8 +22,8 @@ namespace App {
         /// 生成
         /// </summary>
         public static new TakoyakiSprite createSprite(MainFrame mainFrame) {
-            TakoyakiSprite temp = mainFrame.getSpriteManager().createSprite(typeof(TakoyakiSprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TakoyakiSprite;
-            return temp;
+            TakoyakiSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TakoyakiSprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TakoyakiSprite;
+            return sprite;
         }
 
         /// <summary>

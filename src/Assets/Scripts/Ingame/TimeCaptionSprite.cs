@@ -19,8 +19,8 @@ namespace App {
         /// 生成
         /// </summary>
         public static new TimeCaptionSprite createSprite(MainFrame mainFrame) {
-            TimeCaptionSprite temp = mainFrame.getSpriteManager().createSprite(typeof(TimeCaptionSprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TimeCaptionSprite;
-            return temp;
+            TimeCaptionSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TimeCaptionSprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TimeCaptionSprite;
+            return sprite;
         }
 
         /// <summary>

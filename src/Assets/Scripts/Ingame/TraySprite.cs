@@ -19,8 +19,8 @@ namespace App {
         /// 生成
         /// </summary>
         public static new TraySprite createSprite(MainFrame mainFrame) {
-            TraySprite temp = mainFrame.getSpriteManager().createSprite(typeof(TraySprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TraySprite;
-            return temp;
+            TraySprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TraySprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TraySprite;
+            return sprite;
         }
 
         /// <summary>
