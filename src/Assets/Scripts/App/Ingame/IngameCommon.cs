@@ -235,15 +235,15 @@ namespace App
 		/* ホットプレートの種類の情報を取得します. */
 		public static HotPlateKindInfo getHotPlateKindInfo(HotPlateKind hotPlateKind)
 		{
-			return HOT_PLATE_KIND_INFO_TABLE[Math.Min((byte)hotPlateKind, (byte)0)];
+			return HOT_PLATE_KIND_INFO_TABLE[Math.Min((byte)hotPlateKind, (byte)(HotPlateKind.CountMax - 1))];
 		}
 
 
 		//==============================================================
 		/* トレイの種類の情報を取得します. */
-		public static TrayKindInfo getTrayKindInfo(TrayKind hotPlateKind)
+		public static TrayKindInfo getTrayKindInfo(TrayKind trayKind)
 		{
-			return TRAY_KIND_INFO_TABLE[Math.Min((byte)hotPlateKind, (byte)0)];
+			return TRAY_KIND_INFO_TABLE[Math.Min((byte)trayKind, (byte)(TrayKind.CountMax - 1))];
 		}
 
 
