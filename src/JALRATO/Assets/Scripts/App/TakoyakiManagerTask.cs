@@ -344,26 +344,26 @@ namespace App
 			//
 			if(!inputHold)
 			{
-				Vector2 resultPosition = m_LiftingTakoyakiTask.getPosition();
-				Vector2 isolationPosition = m_LiftingTakoyakiTask.getLiftUpPosition();
+				Vector2 releasePosition = m_LiftingTakoyakiTask.getPosition();
+				Vector2 putPosition = m_LiftingTakoyakiTask.getLiftUpPosition();
 				//
 				// 置き移動先がトレイの上の場所であるか調べる
 				//
 				TrayManagerTask trayManagerTask = TrayManagerTask.getTask(getMainFrame());
-				TrayTask placeTrayTask = trayManagerTask.findTrayAtPosition(resultPosition, IngameCommon.TAKOYAKI_HIT_RADIUS);
+				TrayTask placeTrayTask = trayManagerTask.findTrayAtPosition(releasePosition, IngameCommon.TAKOYAKI_HIT_RADIUS);
 				if(placeTrayTask != null)
 				{
 					//
 					// すでに置いているたこ焼きがないか探しながら置き位置を候補にする
 					//
-					int[] placeIndices = placeTrayTask.getPlacesByNearOrder(resultPosition);
+					int[] placeIndices = placeTrayTask.getPlacesByNearOrder(releasePosition);
 					for(int i = placeIndices.Length, n = 0; n < i; ++n)
 					{
 						int placeIndex = placeIndices[n];
 						bool fill = isTakoyakiFillAtTrayPlace(placeTrayTask, placeIndex);
 						if(fill)continue;
 						Vector2 candidatePosition = placeTrayTask.getPlacePosition(placeIndex);
-						isolationPosition = candidatePosition;
+						putPosition = candidatePosition;
 						
 						//
 						// 置き位置確定
@@ -387,14 +387,14 @@ namespace App
 					// トレイの上で無かった時はホットプレートの上として置き位置を候補にする
 					//
 					HotPlateTask hotPlateTask = HotPlateTask.getTask(getMainFrame());
-					int[] holeIndices = hotPlateTask.getHolesByNearOrder(resultPosition);
+					int[] holeIndices = hotPlateTask.getHolesByNearOrder(releasePosition);
 					for(int i = holeIndices.Length, n = 0; n < i; ++n)
 					{
 						int holeIndex = holeIndices[n];
 						bool fill = isTakoyakiFillAtHotPlateHole(holeIndex);
 						if(fill)continue;
 						Vector2 candidatePosition = hotPlateTask.getHolePosition(holeIndex);
-						isolationPosition = candidatePosition;
+						putPosition = candidatePosition;
 
 						//
 						// 置き位置確定
@@ -415,7 +415,7 @@ namespace App
 				//
 				// 持ち上げ中に保持したものを解放する
 				//
-				m_LiftingTakoyakiTask.moveToPosition(isolationPosition);
+				m_LiftingTakoyakiTask.moveToPosition(putPosition);
 				m_LiftingTakoyakiTask.letGo();
 				m_LiftingTakoyakiTask = null;
 				
@@ -577,7 +577,7 @@ namespace App
 			//
 			// 総当りで調べる
 			//
-			float blockResult = float.MaxValue;
+			float resultDistance = float.MaxValue;
 			for(int i = m_TakoyakiTaskList.Count, n = 0; n < i; ++n)
 			{
 				//
@@ -589,11 +589,11 @@ namespace App
 				//
 				// 距離を見る
 				//
-				float candidateBlock = Vector2.Distance(position, candidatePosition);
-				if(candidateBlock > searchRadius + IngameCommon.TAKOYAKI_HIT_RADIUS)continue;
-				if(result != null && blockResult <= candidateBlock)continue;
+				float candidateDistance = Vector2.Distance(position, candidatePosition);
+				if(candidateDistance > searchRadius + IngameCommon.TAKOYAKI_HIT_RADIUS)continue;
+				if(result != null && resultDistance <= candidateDistance)continue;
 				result = candidate;
-				blockResult = candidateBlock;
+				resultDistance = candidateDistance;
 			}
 			
 			//
