@@ -73,10 +73,10 @@ namespace Common {
 				float gameResolutionRatio = MainFrame.GAME_RESOLUTION_WIDTH / deviceRect.width;
 				float gameScreenHeight = deviceRect.height * gameResolutionRatio;
 				float areaHeight = Math.Max(gameScreenHeight - MainFrame.GAME_RESOLUTION_HEIGHT, 0.0f) * 0.5f;
-				float wallpaperSizeHeight = Math.Max((float)Math.Floor(m_WallpaperImageBRectTransform.rect.height - areaHeight), 0.0f);
+				float wallpaperPositionY = Math.Max((float)Math.Floor(m_WallpaperImageBRectTransform.rect.height - areaHeight), 0.0f);
 				m_WallpaperImageBRectTransform.localPosition = new Vector3(
 					m_WallpaperImageBRectTransform.localPosition.x,
-					wallpaperSizeHeight,
+					wallpaperPositionY,
 					m_WallpaperImageBRectTransform.localPosition.z);
 
 				m_WallpaperImageTGameObject.SetActive(true);
