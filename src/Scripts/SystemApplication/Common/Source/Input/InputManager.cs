@@ -162,39 +162,39 @@ namespace Common {
 					Vector2 scale	= sprite_base.getScale();
 					Vector2 size	= sprite_base.getSize();
 					Vector2 normalized_pivot = sprite_base.getCurrentSpritePatternNormalizedPivot();
-					Vector2[] bits = new Vector2[4];
-					bits[0].x = (0.0f - normalized_pivot.x) * size.x * scale.x;
-					bits[0].y = (0.0f - normalized_pivot.y) * size.y * scale.y;
-					bits[1].x = (0.0f - normalized_pivot.x) * size.x * scale.x;
-					bits[1].y = (1.0f - normalized_pivot.y) * size.y * scale.y;
-					bits[2].x = (1.0f - normalized_pivot.x) * size.x * scale.x;
-					bits[2].y = (1.0f - normalized_pivot.y) * size.y * scale.y;
-					bits[3].x = (1.0f - normalized_pivot.x) * size.x * scale.x;
-					bits[3].y = (0.0f - normalized_pivot.y) * size.y * scale.y;
+					Vector2[] pivot_corners = new Vector2[4];
+					pivot_corners[0].x = (0.0f - normalized_pivot.x) * size.x * scale.x;
+					pivot_corners[0].y = (0.0f - normalized_pivot.y) * size.y * scale.y;
+					pivot_corners[1].x = (0.0f - normalized_pivot.x) * size.x * scale.x;
+					pivot_corners[1].y = (1.0f - normalized_pivot.y) * size.y * scale.y;
+					pivot_corners[2].x = (1.0f - normalized_pivot.x) * size.x * scale.x;
+					pivot_corners[2].y = (1.0f - normalized_pivot.y) * size.y * scale.y;
+					pivot_corners[3].x = (1.0f - normalized_pivot.x) * size.x * scale.x;
+					pivot_corners[3].y = (0.0f - normalized_pivot.y) * size.y * scale.y;
 
 					// 回転
-					double angle_z_radius = game_object.transform.localEulerAngles.z * System.Math.PI / 180.0;
-					double sin_angle_z_radius = System.Math.Sin(angle_z_radius);
-					double cos_angle_z_radius = System.Math.Cos(angle_z_radius);
-					Vector2[] rotation_bits = new Vector2[4];
-					rotation_bits[0].x = (float)(bits[0].x * cos_angle_z_radius - bits[0].y * sin_angle_z_radius);
-					rotation_bits[0].y = (float)(bits[0].x * sin_angle_z_radius + bits[0].y * cos_angle_z_radius);
-					rotation_bits[1].x = (float)(bits[1].x * cos_angle_z_radius - bits[1].y * sin_angle_z_radius);
-					rotation_bits[1].y = (float)(bits[1].x * sin_angle_z_radius + bits[1].y * cos_angle_z_radius);
-					rotation_bits[2].x = (float)(bits[2].x * cos_angle_z_radius - bits[2].y * sin_angle_z_radius);
-					rotation_bits[2].y = (float)(bits[2].x * sin_angle_z_radius + bits[2].y * cos_angle_z_radius);
-					rotation_bits[3].x = (float)(bits[3].x * cos_angle_z_radius - bits[3].y * sin_angle_z_radius);
-					rotation_bits[3].y = (float)(bits[3].x * sin_angle_z_radius + bits[3].y * cos_angle_z_radius);
+					double angle_z_radian = game_object.transform.localEulerAngles.z * System.Math.PI / 180.0;
+					double sin_angle_z_radian = System.Math.Sin(angle_z_radian);
+					double cos_angle_z_radian = System.Math.Cos(angle_z_radian);
+					Vector2[] rotated_pivot_corners = new Vector2[4];
+					rotated_pivot_corners[0].x = (float)(pivot_corners[0].x * cos_angle_z_radian - pivot_corners[0].y * sin_angle_z_radian);
+					rotated_pivot_corners[0].y = (float)(pivot_corners[0].x * sin_angle_z_radian + pivot_corners[0].y * cos_angle_z_radian);
+					rotated_pivot_corners[1].x = (float)(pivot_corners[1].x * cos_angle_z_radian - pivot_corners[1].y * sin_angle_z_radian);
+					rotated_pivot_corners[1].y = (float)(pivot_corners[1].x * sin_angle_z_radian + pivot_corners[1].y * cos_angle_z_radian);
+					rotated_pivot_corners[2].x = (float)(pivot_corners[2].x * cos_angle_z_radian - pivot_corners[2].y * sin_angle_z_radian);
+					rotated_pivot_corners[2].y = (float)(pivot_corners[2].x * sin_angle_z_radian + pivot_corners[2].y * cos_angle_z_radian);
+					rotated_pivot_corners[3].x = (float)(pivot_corners[3].x * cos_angle_z_radian - pivot_corners[3].y * sin_angle_z_radian);
+					rotated_pivot_corners[3].y = (float)(pivot_corners[3].x * sin_angle_z_radian + pivot_corners[3].y * cos_angle_z_radian);
 
 					// ４座標に反映
-					corners[0].x += rotation_bits[0].x;
-					corners[0].y += rotation_bits[0].y;
-					corners[1].x += rotation_bits[1].x;
-					corners[1].y += rotation_bits[1].y;
-					corners[2].x += rotation_bits[2].x;
-					corners[2].y += rotation_bits[2].y;
-					corners[3].x += rotation_bits[3].x;
-					corners[3].y += rotation_bits[3].y;
+					corners[0].x += rotated_pivot_corners[0].x;
+					corners[0].y += rotated_pivot_corners[0].y;
+					corners[1].x += rotated_pivot_corners[1].x;
+					corners[1].y += rotated_pivot_corners[1].y;
+					corners[2].x += rotated_pivot_corners[2].x;
+					corners[2].y += rotated_pivot_corners[2].y;
+					corners[3].x += rotated_pivot_corners[3].x;
+					corners[3].y += rotated_pivot_corners[3].y;
 
 					// 補正後の矩形を算出
 					float min_x = System.Math.Min(System.Math.Min(System.Math.Min(corners[0].x, corners[1].x), corners[2].x), corners[3].x);
@@ -284,15 +284,15 @@ namespace Common {
 		/// <returns>座標</returns>
 		public Vector2 getTpPos() {
 			Vector2 pos;
-			Vector3 tmp;
+			Vector3 screen_pos;
 
-			tmp.x		= m_TouchData.x;
-			tmp.y		= m_TouchData.y;
-			tmp.z		= 10.0f;
+			screen_pos.x	= m_TouchData.x;
+			screen_pos.y	= m_TouchData.y;
+			screen_pos.z	= 10.0f;
 			pos.x		= m_TouchData.x;
 			pos.y		= m_TouchData.y;
 
-			pos			= makeGamePos(tmp);
+			pos			= makeGamePos(screen_pos);
 
 			return pos;
 		}
