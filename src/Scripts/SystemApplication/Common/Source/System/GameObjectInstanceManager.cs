@@ -39,11 +39,9 @@ namespace Common {
 				return instance;
 			}
 
-			string name_tmp = gameObjectName != null ? gameObjectName : gameObjectInstanceClassType.Name;
-
 			// プレハブがあれば複製、なければ新規作成
 			GameObject gameObject = prefab != null ? UnityEngine.Object.Instantiate(prefab) as GameObject : new GameObject();
-			gameObject.name = name_tmp;
+			gameObject.name = gameObjectName != null ? gameObjectName : gameObjectInstanceClassType.Name;
 
 			// 親ゲームオブジェクトを親子に設定
 			if(parentGameObject != null) {
