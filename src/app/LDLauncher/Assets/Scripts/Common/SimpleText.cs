@@ -231,7 +231,7 @@ public class SimpleText : TextBase
     public override void
     setLayoutDisplayPriority(ushort priority)
     {
-        m_LayoutDisplayPriority = (ushort)System.Math.Min(
+        m_LayoutDisplayPriority = System.Math.Min(
             System.Math.Max(priority, LayoutManager.LAYOUT_DISPLAY_PRIORITY_MIN),
             LayoutManager.LAYOUT_DISPLAY_PRIORITY_MAX);
 
