@@ -24,7 +24,7 @@ namespace App
     static private PARAM[] m_ParamList = {
 				//--------------------------
 				// BGM_NO.による定義に従って並べてください
-				new PARAM( 0, 4096, true ),
+				new PARAM( 0, SoundManager.VOL_MAX, true ),
     };
 
     /// <summary>
@@ -95,17 +95,17 @@ namespace App
     static private PARAM[] m_ParamList = {
 				//--------------------------
 				// SE_NO.による定義に従って並べてください
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
-				new PARAM( 0, 4096, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
+				new PARAM( 0, SoundManager.VOL_MAX, false	),
     };
 
     /// <summary>
