@@ -86,11 +86,11 @@ public class PageScrollRect : ScrollRect
 			else
 			{
 				// 元のページまで
-				float checX = m_PageWidth * m_PageIndex * -1;
+				float checkX = m_PageWidth * m_PageIndex * -1;
 				float sub = 0.0f;
 
 				// スクロールできなかった場合は残り分サブ
-				sub = (checX - m_AnchorePos.x) * SUB_MOVE_RATE;
+				sub = (checkX - m_AnchorePos.x) * SUB_MOVE_RATE;
 				if (Mathf.Abs(sub) < POS_MOVE_MIN)
 				{
 					sub = POS_MOVE_MIN * m_MoveDir;
@@ -99,14 +99,14 @@ public class PageScrollRect : ScrollRect
 
 				if (m_MoveDir < 0)
 				{
-					if (checX >= m_AnchorePos.x)
+					if (checkX >= m_AnchorePos.x)
 					{
 						end = true;
 					}
 				}
 				else
 				{
-					if (checX <= m_AnchorePos.x)
+					if (checkX <= m_AnchorePos.x)
 					{
 						end = true;
 					}
