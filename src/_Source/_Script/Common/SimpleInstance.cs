@@ -71,7 +71,7 @@ namespace Common
         }
 
         /// <summary>
-        /// 自信を削除
+        /// 自身を削除
         /// </summary>
         public void deleteSelf()
         {
