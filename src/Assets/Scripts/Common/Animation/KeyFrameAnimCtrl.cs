@@ -566,7 +566,7 @@ namespace Common
   }
   public void changeAnimationTime(float time)
   {
-   for (int i = 0; i < 16; i++) {
+   for (int i = 0; i < (int)KeyFrameAnimData.ElementType.CountMax; i++) {
     ElementValueWork work = m_ElementValueWorkArray[i];
     work.setElementValue(KeyFrameAnimData.getElementDefaultValue((KeyFrameAnimData.ElementType)i));
     work.setKeyFrameIndex(0);
@@ -639,7 +639,7 @@ namespace Common
     }
     KeyFrameAnimData.ElementType elementType = sequence.elementType;
     int elementIndex = (int)elementType;
-    if (elementIndex >= 16) {
+    if (elementIndex >= (int)KeyFrameAnimData.ElementType.CountMax) {
      continue;
     }
     ElementValueWork work = m_ElementValueWorkArray[elementIndex];
@@ -693,7 +693,7 @@ namespace Common
   public float getElementValue(KeyFrameAnimData.ElementType elementType)
   {
    float elementValue = 0.0f;
-   if ((int)elementType < 16) {
+   if (elementType < KeyFrameAnimData.ElementType.CountMax) {
     if (!m_ElementValuesUpdated) {
      updateElementValues();
      m_ElementValuesUpdated = true;
@@ -717,8 +717,8 @@ namespace Common
    m_AnimationSpeed = 1.0f;
    m_AnimationPause = false;
    m_ElementValuesUpdated = true;
-   m_ElementValueWorkArray = new ElementValueWork[16];
-   for (int i = 0; i < 16; i++) {
+   m_ElementValueWorkArray = new ElementValueWork[(int)KeyFrameAnimData.ElementType.CountMax];
+   for (int i = 0; i < (int)KeyFrameAnimData.ElementType.CountMax; i++) {
     m_ElementValueWorkArray[i] = new ElementValueWork(KeyFrameAnimData.getElementDefaultValue((KeyFrameAnimData.ElementType)i),
                                                       0,
                                                       0.0f,
@@ -745,7 +745,7 @@ namespace Common
     }
     KeyFrameAnimData.ElementType elementType = sequence.elementType;
     int elementIndex = (int)elementType;
-    if (elementIndex >= 16) {
+    if (elementIndex >= (int)KeyFrameAnimData.ElementType.CountMax) {
      continue;
     }
     ElementValueWork work = m_ElementValueWorkArray[elementIndex];
@@ -942,7 +942,7 @@ namespace Common
   }
   private void updateElementValues()
   {
-   for (int elementIndex = 0; elementIndex < 16; elementIndex++) {
+   for (int elementIndex = 0; elementIndex < (int)KeyFrameAnimData.ElementType.CountMax; elementIndex++) {
     KeyFrameAnimData.ElementType elementType = (KeyFrameAnimData.ElementType)elementIndex;
     KeyFrameAnimData.Sequence sequence = (m_KeyFrameAnimData != null ? m_KeyFrameAnimData.findSequence(elementType) : null);
     ElementValueWork work = m_ElementValueWorkArray[elementIndex];
@@ -952,7 +952,7 @@ namespace Common
   }
   private static float calculateElementValue(KeyFrameAnimData.ElementType elementType, KeyFrameAnimData.Sequence sequence, int keyFrameIndex, float timeInKeyFrame)
   {
-   if ((int)elementType >= 16) {
+   if (elementType >= KeyFrameAnimData.ElementType.CountMax) {
     return 0.0f;
    }
    float defaultValue = KeyFrameAnimData.getElementDefaultValue(elementType);
@@ -976,9 +976,8 @@ namespace Common
    if (toKeyFrame == null) {
     return elementValue;
    }
-   float timeInKeyFrame01 = timeInKeyFrame;
    int fromKeyFrameTime = Math.Max(fromKeyFrame.time, 1);
-   float t = Math.Min(Math.Max(timeInKeyFrame01 / fromKeyFrameTime, 0.0f), 1.0f);
+   float t = Math.Min(Math.Max(timeInKeyFrame / fromKeyFrameTime, 0.0f), 1.0f);
    // linear
    float t2 = t;
    if (interpolation == KeyFrameAnimData.Interpolation.Acceleration) {
