@@ -252,8 +252,7 @@ namespace Common
                                 return spriteObject;
                         }
 
-                        Sprite newSpriteObject = Sprite.Create(setTexture, setTextureRect, setNormalizedPivot, setPixelsPerUnit, 0, SpriteMeshType.Tight, setBorder);
-                        return newSpriteObject;
+                        return Sprite.Create(setTexture, setTextureRect, setNormalizedPivot, setPixelsPerUnit, 0, SpriteMeshType.Tight, setBorder);
                 }
 
                 //=========================================================================

@@ -63,8 +63,7 @@ namespace Common
                   {
                           return null;
                   }
-                  TextureBase   instance = createSimpleInstance(textureClassType, uniqueId, groupNumber, optionParameter) as TextureBase;
-                  return instance;
+                  return createSimpleInstance(textureClassType, uniqueId, groupNumber, optionParameter) as TextureBase;
           }
 
           //=========================================================================
