@@ -230,7 +230,7 @@ namespace App
 			new WebSpriteTexture.PatternSettings[] {
 				new WebSpriteTexture.PatternSettings(new Rect(0f, 0f, 1f, 1f))
 			},
-			"Textures/Transparent");
+			WebSpriteTexture.TRANSPARENT_DEFAULT_RESOURCE_PATH);
 
 
 			TEXTURE_FILE_INFO_MAP[TextureId.GameBackground] = new TextureFileInfo("Textures/Game/game_background");
