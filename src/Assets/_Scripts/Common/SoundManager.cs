@@ -248,9 +248,9 @@ public class SoundManager {
   }
 
   public void setPitchBGM(float pitch) {
-    List<SoundChannel> stop_data_list = m_ChannelDataList[(int)SoundManager.CHANNEL_TYPE.BGM];
-    for (int index = 0; index < stop_data_list.Count; ++index) {
-      stop_data_list[index].setPitch(pitch);
+    List<SoundChannel> play_data_list = m_ChannelDataList[(int)SoundManager.CHANNEL_TYPE.BGM];
+    for (int index = 0; index < play_data_list.Count; ++index) {
+      play_data_list[index].setPitch(pitch);
     }
   }
 
@@ -345,8 +345,7 @@ public class SoundManager {
   }
 
   private AudioClip loadSoundData(string res_path) {
-    AudioClip clip = Resources.Load(res_path, typeof(AudioClip)) as AudioClip;
-    return clip;
+    return Resources.Load(res_path, typeof(AudioClip)) as AudioClip;
   }
 
   private AudioClip getAudioClip(CHANNEL_TYPE channel_type, string res_name, SoundChannel channel_data) {
