@@ -316,7 +316,7 @@ namespace Common
 		public override void setLayoutDisplayPriority( ushort priority )
 		{
 			// 有効な範囲に収めて設定する.
-			m_LayoutDisplayPriority = (ushort)Math.Min( Math.Max( priority, LayoutManager.LAYOUT_DISPLAY_PRIORITY_MIN ), LayoutManager.LAYOUT_DISPLAY_PRIORITY_MAX );
+			m_LayoutDisplayPriority = Math.Min( Math.Max( priority, LayoutManager.LAYOUT_DISPLAY_PRIORITY_MIN ), LayoutManager.LAYOUT_DISPLAY_PRIORITY_MAX );
 
 			applySortingOrder();
 		}
