@@ -91,19 +91,19 @@ namespace Common
 			else if ( materialCount < m_MaterialArray.Length )
 			{
 				// 要素数の減少.
-				Material[] newMaterialArray = m_MaterialArray;
+				Material[] oldMaterialArray = m_MaterialArray;
 
 				m_MaterialArray = new Material[ materialCount ];
 				for ( int i = 0; i < materialCount; ++i )
 				{
-					m_MaterialArray[ i ] = newMaterialArray[ i ];
+					m_MaterialArray[ i ] = oldMaterialArray[ i ];
 				}
-				for ( int i = materialCount; i < newMaterialArray.Length; ++i )
+				for ( int i = materialCount; i < oldMaterialArray.Length; ++i )
 				{
-					if ( newMaterialArray[ i ] != null )
+					if ( oldMaterialArray[ i ] != null )
 					{
-						UnityEngine.Object.Destroy( newMaterialArray[ i ] );
-						newMaterialArray[ i ] = null;
+						UnityEngine.Object.Destroy( oldMaterialArray[ i ] );
+						oldMaterialArray[ i ] = null;
 					}
 				}
 			}
