@@ -392,7 +392,7 @@ namespace Common
 				m_RequestURL = url;
 				m_RequestParameterMap = parameterMap;
 				m_RequestAddHeaderMap = addHeaderMap;
-				m_HashCode = calculdateHashCode(
+				m_HashCode = calculateHashCode(
 					method,
 					url,
 					parameterMap,
@@ -454,7 +454,7 @@ namespace Common
 
 			// --------------------------------
 
-			private static int calculdateHashCode(
+			private static int calculateHashCode(
 				string method,
 				string url,
 				Dictionary<string, string> parameterMap,
@@ -480,8 +480,7 @@ namespace Common
 						combinedString.Append(parameter.Value);
 					}
 				}
-				string combinedStringValue = combinedString.ToString();
-				return combinedStringValue.GetHashCode();
+				return combinedString.ToString().GetHashCode();
 			}
 		}
 
