@@ -222,7 +222,7 @@ namespace Common
 			/// <summary>レスポンスが正常かを確認する</summary>
 			public bool isResponseOK()
 			{
-				return m_ResponseStatusCode == 200U;
+				return m_ResponseStatusCode == (uint)HttpCommon.ResponseStatusCode.OK200;
 			}
 
 			/// <summary>レスポンスステータスコードを取得する</summary>
@@ -287,7 +287,7 @@ namespace Common
 					Debug.LogException(exception);
 					if( string.IsNullOrEmpty(m_WWWObject.error) )
 					{
-						m_ResponseStatusCode = 200U;
+						m_ResponseStatusCode = (uint)HttpCommon.ResponseStatusCode.OK200;
 					}
 					else
 					{
