@@ -19,7 +19,7 @@ namespace Common
 		//! 音量フェードの常駐処理を行う.
 		public FADE_NO FadeVolCalc()
 		{
-			bool flg = false;
+			bool vol_change_flg = false;
 			bool out_stop_onoff = false;
 			bool out_pause_onoff = false;
 
@@ -51,7 +51,7 @@ namespace Common
 					m_NowVolRate = m_NextVolRate;
 				}
 
-				flg = true;
+				vol_change_flg = true;
 			}
 
 			if(m_VolRateFadeNo!=FADE_NO.NONE)
@@ -69,7 +69,7 @@ namespace Common
 				{
 					m_VolRateFadeNo = FADE_NO.NONE;
 				}
-				flg = true;
+				vol_change_flg = true;
 			}
 
 			if(out_stop_onoff)
@@ -82,7 +82,7 @@ namespace Common
 				return FADE_NO.OUT_PAUSE;
 			}
 
-			if(flg)
+			if(vol_change_flg)
 			{
 				return FADE_NO.VOL;
 			}
