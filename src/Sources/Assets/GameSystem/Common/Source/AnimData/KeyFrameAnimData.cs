@@ -298,19 +298,19 @@ namespace Common
 		/// <summary>アニメーションのシーケンスを検索する</summary>
 		public Sequence findSequence(ElementType elementType)
 		{
-			Sequence keyframeData = null;
+			Sequence foundSequence = null;
 			if( m_Animation != null && m_Animation.sequenceArray != null )
 			{
 				foreach( Sequence sequence in m_Animation.sequenceArray )
 				{
 					if( elementType == sequence.elementType )
 					{
-						keyframeData = sequence;
+						foundSequence = sequence;
 						break;
 					}
 				}
 			}
-			return keyframeData;
+			return foundSequence;
 		}
 
 		/// <summary>設定済みのアニメーションを取得する</summary>
