@@ -222,7 +222,7 @@ namespace Common
 			/// <summary>レスポンスが正常かを確認する</summary>
 			public bool isResponseOK()
 			{
-				return m_ResponseStatusCode == 200U;
+				return m_ResponseStatusCode == (uint)HttpCommon.ResponseStatusCode.OK200;
 			}
 
 			/// <summary>レスポンスステータスコードを取得する</summary>
@@ -287,7 +287,7 @@ namespace Common
 					Debug.LogException(exception);
 					if( string.IsNullOrEmpty(m_WWWObject.error) )
 					{
-						m_ResponseStatusCode = 200U;
+						m_ResponseStatusCode = (uint)HttpCommon.ResponseStatusCode.OK200;
 					}
 					else
 					{
@@ -392,7 +392,7 @@ namespace Common
 				m_RequestURL = url;
 				m_RequestParameterMap = parameterMap;
 				m_RequestAddHeaderMap = addHeaderMap;
-				m_HashCode = calculdateHashCode(
+				m_HashCode = calculateHashCode(
 					method,
 					url,
 					parameterMap,
@@ -454,7 +454,7 @@ namespace Common
 
 			// --------------------------------
 
-			private static int calculdateHashCode(
+			private static int calculateHashCode(
 				string method,
 				string url,
 				Dictionary<string, string> parameterMap,
@@ -480,8 +480,7 @@ namespace Common
 						combinedString.Append(parameter.Value);
 					}
 				}
-				string combinedStringValue = combinedString.ToString();
-				return combinedStringValue.GetHashCode();
+				return combinedString.ToString().GetHashCode();
 			}
 		}
 
