@@ -128,7 +128,7 @@ public class CanvasSprite : SpriteBase {
   }
 
   public override void setLayoutDisplayPriority(ushort priority) {
-    m_LayoutDisplayPriority = (ushort)Math.Min(Math.Max(priority, LayoutManager.LAYOUT_DISPLAY_PRIORITY_MIN), LayoutManager.LAYOUT_DISPLAY_PRIORITY_MAX);
+    m_LayoutDisplayPriority = Math.Min(Math.Max(priority, LayoutManager.LAYOUT_DISPLAY_PRIORITY_MIN), LayoutManager.LAYOUT_DISPLAY_PRIORITY_MAX);
     applySortingOrder();
   }
 
