@@ -62,7 +62,7 @@ namespace Tests
 			Assert.Equal(drawn, Drawn(run));
 			Assert.Equal(remaining, Game(run).getRemainingPlayFrame());
 			Common.MainFrame mainFrame = run.game.mainFrame;
-			uint ingame = (uint)App.Global.GroupId.Ingame;
+			uint ingame = (uint)App.Global.GroupNumber.IngameTask;
 			Assert.All(mainFrame.getTaskManager().findGroupTask(ingame), task => Assert.False(task.enabled));
 			Assert.All(mainFrame.getSpriteManager().findGroupSprite(ingame), sprite => Assert.False(sprite.enabled));
 
@@ -82,7 +82,7 @@ namespace Tests
 			Run run = Play();
 			run.Do("frames 130");
 			Common.MainFrame mainFrame = run.game.mainFrame;
-			Common.TaskBase off = mainFrame.getTaskManager().findGroupTask((uint)App.Global.GroupId.Ingame).Last(task => task != Game(run));
+			Common.TaskBase off = mainFrame.getTaskManager().findGroupTask((uint)App.Global.GroupNumber.IngameTask).Last(task => task != Game(run));
 			off.enabled = false;
 			run.Do("tap PauseButton", "frames 2", "tap ContinueButton", "frames 2");
 			Assert.False(off.enabled);
@@ -125,8 +125,8 @@ namespace Tests
 
 			Common.MainFrame mainFrame = run.game.mainFrame;
 			Assert.Null(Game(run));
-			Assert.Empty(mainFrame.getTaskManager().findGroupTask((uint)App.Global.GroupId.Ingame));
-			Assert.Empty(mainFrame.getSpriteManager().findGroupSprite((uint)App.Global.GroupId.Ingame));
+			Assert.Empty(mainFrame.getTaskManager().findGroupTask((uint)App.Global.GroupNumber.IngameTask));
+			Assert.Empty(mainFrame.getSpriteManager().findGroupSprite((uint)App.Global.GroupNumber.IngameTask));
 		}
 
 		[Fact]

@@ -23,7 +23,7 @@ namespace App
         /// </summary>
         public static GameBackgroundTask createTask(Common.MainFrame mainFrame)
         {
-            GameBackgroundTask task = mainFrame.getTaskManager().createTask(typeof(GameBackgroundTask), 0, (uint)Global.GroupResourceId.Ingame, null, null, null, null) as GameBackgroundTask;
+            GameBackgroundTask task = mainFrame.getTaskManager().createTask(typeof(GameBackgroundTask), 0, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as GameBackgroundTask;
             return task;
         }
 

@@ -42,7 +42,7 @@ namespace App
             OptionParameter optionParameter = new OptionParameter();
             optionParameter.hotPlateKind = hotPlateKind;
 
-            HotPlateTask task = mainFrame.getTaskManager().createTask(typeof(HotPlateTask), IngameCommon.HOT_PLATE_TASK_EXECUTE_PRIORITY, (uint)Global.GroupResourceId.Ingame, null, null, null, optionParameter) as HotPlateTask;
+            HotPlateTask task = mainFrame.getTaskManager().createTask(typeof(HotPlateTask), (uint)Global.TaskId.HotPlate, (uint)Global.GroupNumber.IngameTask, null, null, null, optionParameter) as HotPlateTask;
             return task;
         }
 
@@ -51,7 +51,7 @@ namespace App
         /// </summary>
         public static HotPlateTask getTask(Common.MainFrame mainFrame)
         {
-            return mainFrame.getTaskManager().getTask(IngameCommon.HOT_PLATE_TASK_EXECUTE_PRIORITY) as HotPlateTask;
+            return mainFrame.getTaskManager().getTask((uint)Global.TaskId.HotPlate) as HotPlateTask;
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace App
         /// </summary>
         public static IngameTask getTask(Common.MainFrame mainFrame)
         {
-            return mainFrame.getTaskManager().getTask(IngameCommon.INGAME_TASK_EXECUTE_PRIORITY) as IngameTask;
+            return mainFrame.getTaskManager().getTask((uint)Global.TaskId.Ingame) as IngameTask;
         }
 
         /// <summary>
@@ -156,10 +156,10 @@ namespace App
 
             Debug.Log("App.IngameTask initialize!");
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupResourceId.Ingame);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupResourceId.Ingame);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupResourceId.Ingame);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupResourceId.Ingame);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.IngameTask);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.IngameTask);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.IngameTask);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.IngameTask);
 
             m_GameBackgroundTask = GameBackgroundTask.createTask(getMainFrame());
             m_HotPlateTask = HotPlateTask.createTask(getMainFrame(), IngameCommon.HotPlateKind.EightHoles);
@@ -242,10 +242,10 @@ namespace App
                 m_GameBackgroundTask = null;
             }
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupResourceId.Ingame);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupResourceId.Ingame);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupResourceId.Ingame);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupResourceId.Ingame);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.IngameTask);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.IngameTask);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.IngameTask);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.IngameTask);
 
             base.release();
         }

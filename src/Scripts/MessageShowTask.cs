@@ -37,7 +37,7 @@ namespace App
         /// </summary>
         public static MessageShowTask createTask(Common.MainFrame mainFrame)
         {
-            MessageShowTask task = mainFrame.getTaskManager().createTask(typeof(MessageShowTask), 0, (uint)Global.GroupResourceId.Ingame, null, null, null, null) as MessageShowTask;
+            MessageShowTask task = mainFrame.getTaskManager().createTask(typeof(MessageShowTask), 0, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as MessageShowTask;
             return task;
         }
 

@@ -33,7 +33,7 @@ namespace App
         /// </summary>
         public static ObtainedScoreUITask createTask(Common.MainFrame mainFrame)
         {
-            ObtainedScoreUITask task = mainFrame.getTaskManager().createTask(typeof(ObtainedScoreUITask), 0, (uint)Global.GroupResourceId.Ingame, null, null, null, null) as ObtainedScoreUITask;
+            ObtainedScoreUITask task = mainFrame.getTaskManager().createTask(typeof(ObtainedScoreUITask), 0, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as ObtainedScoreUITask;
             return task;
         }
 

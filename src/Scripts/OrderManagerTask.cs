@@ -24,7 +24,7 @@ namespace App
         /// </summary>
         public static OrderManagerTask createTask(Common.MainFrame mainFrame)
         {
-            OrderManagerTask task = mainFrame.getTaskManager().createTask(typeof(OrderManagerTask), IngameCommon.ORDER_MANAGER_TASK_EXECUTE_PRIORITY, (uint)Global.GroupResourceId.Ingame, null, null, null, null) as OrderManagerTask;
+            OrderManagerTask task = mainFrame.getTaskManager().createTask(typeof(OrderManagerTask), (uint)Global.TaskId.OrderManager, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as OrderManagerTask;
             return task;
         }
 
@@ -33,7 +33,7 @@ namespace App
         /// </summary>
         public static OrderManagerTask getTask(Common.MainFrame mainFrame)
         {
-            return mainFrame.getTaskManager().getTask(IngameCommon.ORDER_MANAGER_TASK_EXECUTE_PRIORITY) as OrderManagerTask;
+            return mainFrame.getTaskManager().getTask((uint)Global.TaskId.OrderManager) as OrderManagerTask;
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace App
             optionParameter.takoyakiCount = takoyakiCount;
             optionParameter.orderedFrame = orderedFrame;
 
-            OrderTask task = mainFrame.getTaskManager().createTask(typeof(OrderTask), 0, (uint)Global.GroupResourceId.Ingame, null, null, null, optionParameter) as OrderTask;
+            OrderTask task = mainFrame.getTaskManager().createTask(typeof(OrderTask), 0, (uint)Global.GroupNumber.IngameTask, null, null, null, optionParameter) as OrderTask;
             return task;
         }
 

@@ -16,7 +16,7 @@ namespace App
 		}
 		public static ObtainedScoreNumberText createText( MainFrame mainFrame )
 		{
-			ObtainedScoreNumberText text = mainFrame.getTextManager().createText( typeof( ObtainedScoreNumberText ), 0u, 26u, null, mainFrame.getIngameGroupGameObject(), null, null ) as ObtainedScoreNumberText;
+			ObtainedScoreNumberText text = mainFrame.getTextManager().createText( typeof( ObtainedScoreNumberText ), 0u, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject(), null, null ) as ObtainedScoreNumberText;
 			return( text );
 		}
 

@@ -16,7 +16,7 @@ namespace App
 		}
 		public static OrderNumberText createText( MainFrame mainFrame )
 		{
-			OrderNumberText text = mainFrame.getTextManager().createText( typeof( OrderNumberText ), 0u, 26u, null, mainFrame.getIngameGroupGameObject(), null, null ) as OrderNumberText;
+			OrderNumberText text = mainFrame.getTextManager().createText( typeof( OrderNumberText ), 0u, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject(), null, null ) as OrderNumberText;
 			return( text );
 		}
 

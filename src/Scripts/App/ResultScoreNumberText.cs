@@ -16,7 +16,7 @@ namespace App
 		}
 		public static ResultScoreNumberText createText( MainFrame mainFrame )
 		{
-			ResultScoreNumberText text = mainFrame.getTextManager().createText( typeof( ResultScoreNumberText ), 0u, 26u, null, mainFrame.getIngameGroupGameObject(), null, null ) as ResultScoreNumberText;
+			ResultScoreNumberText text = mainFrame.getTextManager().createText( typeof( ResultScoreNumberText ), 0u, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject(), null, null ) as ResultScoreNumberText;
 			return( text );
 		}
 		//===========================================================================

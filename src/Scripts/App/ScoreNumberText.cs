@@ -16,7 +16,7 @@ namespace App
 		}
 		public static ScoreNumberText createText( MainFrame mainFrame )
 		{
-			ScoreNumberText text = mainFrame.getTextManager().createText( typeof( ScoreNumberText ), 0u, 26u, null, mainFrame.getIngameGroupGameObject(), null, null ) as ScoreNumberText;
+			ScoreNumberText text = mainFrame.getTextManager().createText( typeof( ScoreNumberText ), 0u, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject(), null, null ) as ScoreNumberText;
 			return( text );
 		}
 		//===========================================================================

@@ -36,7 +36,7 @@ namespace App
 		{
 			OptionParameter optionParameter = new OptionParameter();
 			optionParameter.initialPosition = initialPosition;
-			TakoyakiTask task = mainFrame.getTaskManager().createTask( typeof( TakoyakiTask ), 0u, 26u, null, null, null, optionParameter ) as TakoyakiTask;
+			TakoyakiTask task = mainFrame.getTaskManager().createTask( typeof( TakoyakiTask ), 0u, (uint)Global.GroupNumber.IngameTask, null, null, null, optionParameter ) as TakoyakiTask;
 			return( task );
 		}
 		//===========================================================================

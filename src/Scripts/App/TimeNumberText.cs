@@ -16,7 +16,7 @@ namespace App
 		}
 		public static TimeNumberText createText( MainFrame mainFrame )
 		{
-			TimeNumberText text = mainFrame.getTextManager().createText( typeof( TimeNumberText ), 0u, 26u, null, mainFrame.getIngameGroupGameObject(), null, null ) as TimeNumberText;
+			TimeNumberText text = mainFrame.getTextManager().createText( typeof( TimeNumberText ), 0u, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject(), null, null ) as TimeNumberText;
 			return( text );
 		}
 		//===========================================================================

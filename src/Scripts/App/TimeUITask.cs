@@ -17,7 +17,7 @@ namespace App
 		}
 		public static TimeUITask createTask( MainFrame mainFrame )
 		{
-			TimeUITask task = mainFrame.getTaskManager().createTask( typeof( TimeUITask ), 0u, 26u, null, null, null, null ) as TimeUITask;
+			TimeUITask task = mainFrame.getTaskManager().createTask( typeof( TimeUITask ), 0u, (uint)Global.GroupNumber.IngameTask, null, null, null, null ) as TimeUITask;
 			return( task );
 		}
 		//===========================================================================

@@ -17,12 +17,12 @@ namespace App
 		}
 		public static TrayManagerTask createTask( MainFrame mainFrame )
 		{
-			TrayManagerTask task = mainFrame.getTaskManager().createTask( typeof( TrayManagerTask ), 3u, 26u, null, null, null, null ) as TrayManagerTask;
+			TrayManagerTask task = mainFrame.getTaskManager().createTask( typeof( TrayManagerTask ), (uint)Global.TaskId.TrayManager, (uint)Global.GroupNumber.IngameTask, null, null, null, null ) as TrayManagerTask;
 			return( task );
 		}
 		public static TrayManagerTask getTask( MainFrame mainFrame )
 		{
-			TrayManagerTask task = mainFrame.getTaskManager().getTask( 3u ) as TrayManagerTask;
+			TrayManagerTask task = mainFrame.getTaskManager().getTask( (uint)Global.TaskId.TrayManager ) as TrayManagerTask;
 			return( task );
 		}
 		//===========================================================================

@@ -54,7 +54,7 @@ namespace App
 			optionParameter.trayKind = trayKind;
 			optionParameter.initialPosition = initialPosition;
 			optionParameter.initialTargetPosition = initialTargetPosition;
-			TrayTask task = mainFrame.getTaskManager().createTask( typeof( TrayTask ), 0u, 26u, null, null, null, optionParameter ) as TrayTask;
+			TrayTask task = mainFrame.getTaskManager().createTask( typeof( TrayTask ), 0u, (uint)Global.GroupNumber.IngameTask, null, null, null, optionParameter ) as TrayTask;
 			return( task );
 		}
 		//===========================================================================

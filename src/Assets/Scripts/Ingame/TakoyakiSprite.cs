@@ -22,7 +22,7 @@ namespace App {
         /// 生成
         /// </summary>
         public static new TakoyakiSprite createSprite(MainFrame mainFrame) {
-            TakoyakiSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TakoyakiSprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TakoyakiSprite;
+            TakoyakiSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TakoyakiSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as TakoyakiSprite;
             return sprite;
         }
 

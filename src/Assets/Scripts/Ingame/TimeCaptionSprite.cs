@@ -19,7 +19,7 @@ namespace App {
         /// 生成
         /// </summary>
         public static new TimeCaptionSprite createSprite(MainFrame mainFrame) {
-            TimeCaptionSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TimeCaptionSprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TimeCaptionSprite;
+            TimeCaptionSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TimeCaptionSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as TimeCaptionSprite;
             return sprite;
         }
 

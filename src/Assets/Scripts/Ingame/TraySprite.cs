@@ -19,7 +19,7 @@ namespace App {
         /// 生成
         /// </summary>
         public static new TraySprite createSprite(MainFrame mainFrame) {
-            TraySprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TraySprite), 0, (uint)Global.GroupId.Ingame, null, mainFrame.getIngameGroupGameObject()) as TraySprite;
+            TraySprite sprite = mainFrame.getSpriteManager().createSprite(typeof(TraySprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as TraySprite;
             return sprite;
         }
 

@@ -37,10 +37,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.AboutStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.About);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.About);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.About);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.About);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.AboutState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.AboutState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.AboutState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.AboutState);
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.AboutStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.About);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.About);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.About);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.About);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.AboutState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.AboutState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.AboutState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.AboutState);
         }
 
         /// <summary>

@@ -37,10 +37,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.FacilityIntroductionStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.FacilityIntroduction);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.FacilityIntroduction);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.FacilityIntroduction);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.FacilityIntroduction);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FacilityIntroductionState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FacilityIntroductionState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FacilityIntroductionState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FacilityIntroductionState);
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.FacilityIntroductionStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.FacilityIntroduction);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.FacilityIntroduction);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.FacilityIntroduction);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.FacilityIntroduction);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.FacilityIntroductionState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.FacilityIntroductionState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.FacilityIntroductionState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.FacilityIntroductionState);
         }
 
         /// <summary>

@@ -37,10 +37,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.FirstSettingsStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.FirstSettings);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.FirstSettings);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.FirstSettings);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.FirstSettings);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FirstSettingsState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FirstSettingsState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FirstSettingsState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.FirstSettingsState);
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.FirstSettingsStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.FirstSettings);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.FirstSettings);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.FirstSettings);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.FirstSettings);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.FirstSettingsState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.FirstSettingsState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.FirstSettingsState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.FirstSettingsState);
         }
 
         /// <summary>

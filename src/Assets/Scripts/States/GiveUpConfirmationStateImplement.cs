@@ -44,10 +44,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.GiveUpConfirmationStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.GiveUpConfirmation);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.GiveUpConfirmation);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.GiveUpConfirmation);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.GiveUpConfirmation);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.GiveUpConfirmationState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.GiveUpConfirmationState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.GiveUpConfirmationState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.GiveUpConfirmationState);
         }
 
         /// <summary>
@@ -63,10 +63,10 @@ namespace App {
                 }
             }
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.GiveUpConfirmation);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.GiveUpConfirmation);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.GiveUpConfirmation);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.GiveUpConfirmation);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.GiveUpConfirmationState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.GiveUpConfirmationState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.GiveUpConfirmationState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.GiveUpConfirmationState);
         }
 
         /// <summary>

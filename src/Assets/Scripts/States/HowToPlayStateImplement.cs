@@ -42,10 +42,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.HowToPlayStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.HowToPlay);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.HowToPlay);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.HowToPlay);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.HowToPlay);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.HowToPlayState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.HowToPlayState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.HowToPlayState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.HowToPlayState);
 
             addHowToPlayImage((uint)Global.TextureId.HowToPlay1, 0);
             addHowToPlayImage((uint)Global.TextureId.HowToPlay2, 0);
@@ -59,12 +59,12 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.HowToPlayStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            getMainFrame().getSpriteManager().deleteGroupSprite((uint)Global.GroupId.HowToPlay);
+            getMainFrame().getSpriteManager().deleteGroupSprite((uint)Global.GroupNumber.HowToPlayState);
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.HowToPlay);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.HowToPlay);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.HowToPlay);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.HowToPlay);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.HowToPlayState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.HowToPlayState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.HowToPlayState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.HowToPlayState);
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace App {
         /// </summary>
         private void addHowToPlayImage(uint uniqueId, uint patternIndex) {
             HowToPlayLayout layout = (HowToPlayLayout)getMainFrame().getLayoutManager().getCurrentLayout(LayoutManager.LayoutLayer.Main);
-            CanvasSprite sprite = getMainFrame().getSpriteManager().createCanvasSprite(0, (uint)Global.GroupId.HowToPlay, "howToPlayImage", null, null, null);
+            CanvasSprite sprite = getMainFrame().getSpriteManager().createCanvasSprite(0, (uint)Global.GroupNumber.HowToPlayState, "howToPlayImage", null, null, null);
             SpriteTexture spriteTexture = getMainFrame().getTextureManager().getSpriteTexture(uniqueId);
             sprite.setSpriteTexture(spriteTexture);
             sprite.setSpritePatternIndex(patternIndex);

@@ -37,10 +37,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.LogoStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.Logo);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.Logo);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.Logo);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.Logo);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.LogoState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.LogoState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.LogoState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.LogoState);
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.LogoStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.Logo);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.Logo);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.Logo);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.Logo);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.LogoState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.LogoState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.LogoState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.LogoState);
         }
 
         /// <summary>

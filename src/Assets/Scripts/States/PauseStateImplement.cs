@@ -37,17 +37,17 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.PauseStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.Pause);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.Pause);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.Pause);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.Pause);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseState);
 
             TaskManager taskManager = getMainFrame().getTaskManager();
-            taskManager.pauseGroupTaskUpdate((uint)Global.GroupId.Ingame);
+            taskManager.pauseGroupTaskUpdate((uint)Global.GroupNumber.IngameTask);
             SpriteManager spriteManager = getMainFrame().getSpriteManager();
-            spriteManager.pauseGroupSpriteUpdate((uint)Global.GroupId.Ingame);
+            spriteManager.pauseGroupSpriteUpdate((uint)Global.GroupNumber.IngameTask);
             ModelManager modelManager = getMainFrame().getModelManager();
-            modelManager.pauseGroupModelUpdate((uint)Global.GroupId.Ingame);
+            modelManager.pauseGroupModelUpdate((uint)Global.GroupNumber.IngameTask);
         }
 
         /// <summary>
@@ -58,11 +58,11 @@ namespace App {
 
             if (nextStateId == StateManager.StateId.Play) {
                 TaskManager taskManager = getMainFrame().getTaskManager();
-                taskManager.resumeGroupTaskUpdate((uint)Global.GroupId.Ingame);
+                taskManager.resumeGroupTaskUpdate((uint)Global.GroupNumber.IngameTask);
                 SpriteManager spriteManager = getMainFrame().getSpriteManager();
-                spriteManager.resumeGroupSpriteUpdate((uint)Global.GroupId.Ingame);
+                spriteManager.resumeGroupSpriteUpdate((uint)Global.GroupNumber.IngameTask);
                 ModelManager modelManager = getMainFrame().getModelManager();
-                modelManager.resumeGroupModelUpdate((uint)Global.GroupId.Ingame);
+                modelManager.resumeGroupModelUpdate((uint)Global.GroupNumber.IngameTask);
             } else if (!StateManager.isPlayPausingState(nextStateId)) {
                 IngameTask task = getMainFrame().getTaskManager().getTask((uint)Global.TaskId.Ingame) as IngameTask;
                 if (task != null) {
@@ -70,10 +70,10 @@ namespace App {
                 }
             }
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.Pause);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.Pause);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.Pause);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.Pause);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.PauseState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.PauseState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.PauseState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.PauseState);
         }
 
         /// <summary>

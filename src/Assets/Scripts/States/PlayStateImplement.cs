@@ -37,13 +37,13 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.PlayStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.Play);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.Play);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.Play);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.Play);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PlayState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PlayState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PlayState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PlayState);
 
             if (!StateManager.isPlayPausingState(prevStateId)) {
-                getMainFrame().getTaskManager().createTask(typeof(IngameTask), (uint)Global.TaskId.Ingame, (uint)Global.GroupId.Ingame, null, null, null, null);
+                getMainFrame().getTaskManager().createTask(typeof(IngameTask), (uint)Global.TaskId.Ingame, (uint)Global.GroupNumber.IngameTask, null, null, null, null);
             }
         }
 
@@ -53,10 +53,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.PlayStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.Play);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.Play);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.Play);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.Play);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.PlayState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.PlayState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.PlayState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.PlayState);
 
             if (!StateManager.isPlayPausingState(nextStateId)) {
                 IngameTask task = getMainFrame().getTaskManager().getTask((uint)Global.TaskId.Ingame) as IngameTask;

@@ -44,10 +44,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.RetryConfirmationStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.RetryConfirmation);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.RetryConfirmation);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.RetryConfirmation);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.RetryConfirmation);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationState);
         }
 
         /// <summary>
@@ -63,10 +63,10 @@ namespace App {
                 }
             }
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.RetryConfirmation);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.RetryConfirmation);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.RetryConfirmation);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.RetryConfirmation);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationState);
         }
 
         /// <summary>

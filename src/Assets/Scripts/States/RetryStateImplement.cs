@@ -37,10 +37,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.RetryStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.Retry);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.Retry);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.Retry);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.Retry);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryState);
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.RetryStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.Retry);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.Retry);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.Retry);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.Retry);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.RetryState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.RetryState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.RetryState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.RetryState);
         }
 
         /// <summary>

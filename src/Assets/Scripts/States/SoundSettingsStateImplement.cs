@@ -37,10 +37,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.SoundSettingsStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.SoundSettings);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsState);
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.SoundSettingsStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.SoundSettings);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.SoundSettings);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.SoundSettings);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.SoundSettings);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsState);
         }
 
         /// <summary>

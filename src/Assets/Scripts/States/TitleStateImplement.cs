@@ -37,10 +37,10 @@ namespace App {
         public override void onStateStart(StateManager.StateId prevStateId, object origin) {
             Debug.Log(string.Format("App.TitleStateImplement onStateStart! <- [{0}] [{1}]", prevStateId, origin));
 
-            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupId.Title);
-            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupId.Title);
-            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupId.Title);
-            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupId.Title);
+            Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleState);
+            Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleState);
+            Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleState);
+            Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleState);
 
             // ハイスコアを取得して表示
             {
@@ -58,10 +58,10 @@ namespace App {
         public override void onStateEnd(StateManager.StateId nextStateId, object origin) {
             Debug.Log(string.Format("App.TitleStateImplement onStateEnd! -> [{0}] [{1}]", nextStateId, origin));
 
-            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupId.Title);
-            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupId.Title);
-            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupId.Title);
-            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupId.Title);
+            Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.TitleState);
+            Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.TitleState);
+            Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.TitleState);
+            Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.TitleState);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace App
 
 
 		/* 当クラスが使用するリソースのユーザーID. */
-		private const uint RESOURCE_USER_ID = 23;
+		private const uint RESOURCE_USER_ID = (uint)Global.GroupNumber.FacilityIntroductionLayout;
 
 		/* 当クラスが使用するテクスチャの構築情報一覧. */
 		private static readonly Global.TextureBuildInfo[] TEXTURE_BUILD_INFO_TABLE = new Global.TextureBuildInfo[] {

@@ -86,7 +86,7 @@ namespace App
 
 
 		/* 当クラスが使用するリソースのユーザーID. */
-		private const uint RESOURCE_USER_ID = 16;
+		private const uint RESOURCE_USER_ID = (uint)Global.GroupNumber.LogoLayout;
 
 		/* 当クラスが使用するテクスチャの構築情報一覧. */
 		private static readonly Global.TextureBuildInfo[] TEXTURE_BUILD_INFO_TABLE = new Global.TextureBuildInfo[] {

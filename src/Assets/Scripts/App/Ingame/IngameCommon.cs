@@ -404,16 +404,6 @@ namespace App
 		public static readonly float TAKOYAKI_HIT_RADIUS = 80f;
 
 
-		/* インゲームタスクのタスクID. */
-		public const uint INGAME_TASK_EXECUTE_PRIORITY = (uint)Global.TaskId.Ingame;
-
-		/* ホットプレートタスクのタスクID. */
-		public const uint HOT_PLATE_TASK_EXECUTE_PRIORITY = (uint)Global.TaskId.HotPlate;
-
-		/* 注文管理タスクのタスクID. */
-		public const uint ORDER_MANAGER_TASK_EXECUTE_PRIORITY = (uint)Global.TaskId.OrderManager;
-
-
 		/* たこ焼きが「半」の状態にかかるフレーム数. */
 		public static readonly int TAKOYAKI_HALF_FRIED_FRAME_COUNT = 240;
 

@@ -19,7 +19,7 @@ namespace App
 			// タスク生成
 			//
 			TaskManager taskManager = mainFrame.getTaskManager();
-			PopEffectManagerTask task = taskManager.createTask(typeof(PopEffectManagerTask), 5u, 26u, null, null, null, null) as PopEffectManagerTask;
+			PopEffectManagerTask task = taskManager.createTask(typeof(PopEffectManagerTask), (uint)Global.TaskId.PopEffectManager, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as PopEffectManagerTask;
 			
 			//
 			// 終了
@@ -28,7 +28,7 @@ namespace App
 		}
 		public static PopEffectManagerTask getTask(MainFrame mainFrame)
 		{
-			return mainFrame.getTaskManager().getTask(5u) as PopEffectManagerTask;
+			return mainFrame.getTaskManager().getTask((uint)Global.TaskId.PopEffectManager) as PopEffectManagerTask;
 		}
 		
 		//

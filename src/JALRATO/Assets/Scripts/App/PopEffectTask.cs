@@ -18,7 +18,7 @@ namespace App
 			op.popEffectKind = popEffectKind;
 			op.position = position;
 			TaskManager taskManager = mainFrame.getTaskManager();
-			PopEffectTask task = taskManager.createTask(typeof(PopEffectTask), 0u, 26u, null, null, null, op) as PopEffectTask;
+			PopEffectTask task = taskManager.createTask(typeof(PopEffectTask), 0u, (uint)Global.GroupNumber.IngameTask, null, null, null, op) as PopEffectTask;
 			
 			//
 			// 終了

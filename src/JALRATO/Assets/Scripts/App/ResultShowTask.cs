@@ -18,7 +18,7 @@ namespace App
 			// タスク生成
 			//
 			TaskManager taskManager = mainFrame.getTaskManager();
-			ResultShowTask task = taskManager.createTask(typeof(ResultShowTask), 0u, 26u, null, null, null, null) as ResultShowTask;
+			ResultShowTask task = taskManager.createTask(typeof(ResultShowTask), 0u, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as ResultShowTask;
 			
 			//
 			// 終了

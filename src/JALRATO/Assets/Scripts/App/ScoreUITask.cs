@@ -14,7 +14,7 @@ namespace App
 			// タスク生成
 			//
 			TaskManager taskManager = mainFrame.getTaskManager();
-			ScoreUITask task = taskManager.createTask(typeof(ScoreUITask), 0u, 26u, null, null, null, null) as ScoreUITask;
+			ScoreUITask task = taskManager.createTask(typeof(ScoreUITask), 0u, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as ScoreUITask;
 			
 			//
 			// 終了

@@ -17,7 +17,7 @@ namespace App
 			// タスク生成
 			//
 			TaskManager taskManager = mainFrame.getTaskManager();
-			TakoyakiManagerTask task = taskManager.createTask(typeof(TakoyakiManagerTask), 4u, 26u, null, null, null, null) as TakoyakiManagerTask;
+			TakoyakiManagerTask task = taskManager.createTask(typeof(TakoyakiManagerTask), (uint)Global.TaskId.TakoyakiManager, (uint)Global.GroupNumber.IngameTask, null, null, null, null) as TakoyakiManagerTask;
 			
 			//
 			// 終了
@@ -26,7 +26,7 @@ namespace App
 		}
 		public static TakoyakiManagerTask getTask(MainFrame mainFrame)
 		{
-			return mainFrame.getTaskManager().getTask(4u) as TakoyakiManagerTask;
+			return mainFrame.getTaskManager().getTask((uint)Global.TaskId.TakoyakiManager) as TakoyakiManagerTask;
 		}
 		
 		//

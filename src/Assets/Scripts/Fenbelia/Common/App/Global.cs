@@ -695,51 +695,6 @@ namespace App
 
 
 		/// <summary>
-		/// グループID(ステート、インゲーム)
-		/// </summary>
-		public enum GroupId : uint
-		{
-			Logo = (uint)GroupNumber.LogoState,
-			Title = (uint)GroupNumber.TitleState,
-			Play = (uint)GroupNumber.PlayState,
-			Pause = (uint)GroupNumber.PauseState,
-			About = (uint)GroupNumber.AboutState,
-			HowToPlay = (uint)GroupNumber.HowToPlayState,
-			Retry = (uint)GroupNumber.RetryState,
-			FirstSettings = (uint)GroupNumber.FirstSettingsState,
-			SoundSettings = (uint)GroupNumber.SoundSettingsState,
-			FacilityIntroduction = (uint)GroupNumber.FacilityIntroductionState,
-			RetryConfirmation = (uint)GroupNumber.RetryConfirmationState,
-			GiveUpConfirmation = (uint)GroupNumber.GiveUpConfirmationState,
-			Ingame = (uint)GroupNumber.IngameTask,
-		};
-
-		/// <summary>
-		/// テクスチャグループID(レイアウト)
-		/// </summary>
-		public enum TextureGroupId : uint
-		{
-			Wallpaper = (uint)GroupNumber.WallpaperBlindLayout,
-			Title = (uint)GroupNumber.TitleLayout,
-			Pause = (uint)GroupNumber.PauseLayout,
-			SoundSettings = (uint)GroupNumber.SoundSettingsLayout,
-			RetryConfirmation = (uint)GroupNumber.RetryConfirmationLayout,
-		};
-
-		/// <summary>
-		/// グループリソースID
-		/// </summary>
-		public enum GroupResourceId : uint
-		{
-			Ingame = (uint)GroupNumber.IngameTask,
-		};
-
-		/// <summary>
-		/// 背景レイヤー(インゲームのスプライトのグループ番号)
-		/// </summary>
-		public const uint LAYER_BG = (uint)GroupNumber.IngameTask;
-
-		/// <summary>
 		/// セーブデータID
 		/// </summary>
 		public enum SaveDataId : uint

@@ -43,13 +43,13 @@ namespace App
       Debug.Log(string.Format("App.PauseLayoutImplement onInitialize!"));
 
       // テクスチャをビルド
-      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Pause);
+      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseLayout);
       // フォントをビルド
-      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Pause);
+      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseLayout);
       // アニメーションをビルド
-      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Pause);
+      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseLayout);
       // メッシュをビルド
-      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Pause);
+      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.PauseLayout);
 
       // カスタムレイアウトインスタンスを取得
       PauseLayout pauseLayout = getPauseLayout();
@@ -69,10 +69,10 @@ namespace App
     {
       Debug.Log(string.Format("App.PauseLayoutImplement onRelease!"));
 
-      Global.releaseGroupMesh(getMainFrame(), (uint)Global.TextureGroupId.Pause);
-      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.TextureGroupId.Pause);
-      Global.releaseGroupFont(getMainFrame(), (uint)Global.TextureGroupId.Pause);
-      Global.releaseGroupTexture(getMainFrame(), (uint)Global.TextureGroupId.Pause);
+      Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.PauseLayout);
+      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.PauseLayout);
+      Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.PauseLayout);
+      Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.PauseLayout);
     }
 
     /// <summary>

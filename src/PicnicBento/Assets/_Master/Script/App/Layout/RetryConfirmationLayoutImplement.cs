@@ -38,13 +38,13 @@ namespace App
       Debug.Log(string.Format("App.RetryConfirmationLayoutImplement onInitialize!"));
 
       // テクスチャをビルド
-      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.RetryConfirmation);
+      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationLayout);
       // フォントをビルド
-      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.RetryConfirmation);
+      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationLayout);
       // アニメーションをビルド
-      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.RetryConfirmation);
+      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationLayout);
       // メッシュをビルド
-      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.RetryConfirmation);
+      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.RetryConfirmationLayout);
     }
 
     /// <summary>
@@ -54,10 +54,10 @@ namespace App
     {
       Debug.Log(string.Format("App.RetryConfirmationLayoutImplement onRelease!"));
 
-      Global.releaseGroupMesh(getMainFrame(), (uint)Global.TextureGroupId.RetryConfirmation);
-      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.TextureGroupId.RetryConfirmation);
-      Global.releaseGroupFont(getMainFrame(), (uint)Global.TextureGroupId.RetryConfirmation);
-      Global.releaseGroupTexture(getMainFrame(), (uint)Global.TextureGroupId.RetryConfirmation);
+      Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationLayout);
+      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationLayout);
+      Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationLayout);
+      Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.RetryConfirmationLayout);
     }
 
     /// <summary>

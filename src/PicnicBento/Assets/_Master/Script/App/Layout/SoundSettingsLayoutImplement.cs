@@ -76,13 +76,13 @@ namespace App
       Debug.Log(string.Format("App.SoundSettingsLayoutImplement onInitialize!"));
 
       // テクスチャをビルド
-      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.SoundSettings);
+      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsLayout);
       // フォントをビルド
-      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.SoundSettings);
+      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsLayout);
       // アニメーションをビルド
-      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.SoundSettings);
+      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsLayout);
       // メッシュをビルド
-      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.SoundSettings);
+      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.SoundSettingsLayout);
 
       // カスタムレイアウトインスタンスを取得
       m_SoundSettingsLayout = getSoundSettingsLayout();
@@ -101,10 +101,10 @@ namespace App
     {
       Debug.Log(string.Format("App.SoundSettingsLayoutImplement onRelease!"));
 
-      Global.releaseGroupMesh(getMainFrame(), (uint)Global.TextureGroupId.SoundSettings);
-      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.TextureGroupId.SoundSettings);
-      Global.releaseGroupFont(getMainFrame(), (uint)Global.TextureGroupId.SoundSettings);
-      Global.releaseGroupTexture(getMainFrame(), (uint)Global.TextureGroupId.SoundSettings);
+      Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsLayout);
+      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsLayout);
+      Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsLayout);
+      Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.SoundSettingsLayout);
     }
 
     /// <summary>

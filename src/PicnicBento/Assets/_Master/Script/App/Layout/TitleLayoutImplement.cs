@@ -46,13 +46,13 @@ namespace App
       Debug.Log(string.Format("App.TitleLayoutImplement onInitialize!"));
 
       // テクスチャをビルド
-      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Title);
+      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleLayout);
       // フォントをビルド
-      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Title);
+      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleLayout);
       // アニメーションをビルド
-      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Title);
+      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleLayout);
       // メッシュをビルド
-      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Title);
+      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.TitleLayout);
 
       // カスタムレイアウトインスタンスを取得
       TitleLayout titleLayout = getTitleLayout();
@@ -74,10 +74,10 @@ namespace App
     {
       Debug.Log(string.Format("App.TitleLayoutImplement onRelease!"));
 
-      Global.releaseGroupMesh(getMainFrame(), (uint)Global.TextureGroupId.Title);
-      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.TextureGroupId.Title);
-      Global.releaseGroupFont(getMainFrame(), (uint)Global.TextureGroupId.Title);
-      Global.releaseGroupTexture(getMainFrame(), (uint)Global.TextureGroupId.Title);
+      Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.TitleLayout);
+      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.TitleLayout);
+      Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.TitleLayout);
+      Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.TitleLayout);
     }
 
     /// <summary>

@@ -41,13 +41,13 @@ namespace App
       Debug.Log(string.Format("App.WallpaperBlindLayoutImplement onInitialize!"));
 
       // テクスチャをビルド
-      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Wallpaper);
+      Global.buildGroupTexture(getMainFrame(), TEXTURE_BUILD_INFO_TABLE, (uint)Global.GroupNumber.WallpaperBlindLayout);
       // フォントをビルド
-      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Wallpaper);
+      Global.buildGroupFont(getMainFrame(), FONT_BUILD_INFO_TABLE, (uint)Global.GroupNumber.WallpaperBlindLayout);
       // アニメーションをビルド
-      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Wallpaper);
+      Global.buildGroupAnimation(getMainFrame(), ANIMATION_BUILD_INFO_TABLE, (uint)Global.GroupNumber.WallpaperBlindLayout);
       // メッシュをビルド
-      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.TextureGroupId.Wallpaper);
+      Global.buildGroupMesh(getMainFrame(), MESH_BUILD_INFO_TABLE, (uint)Global.GroupNumber.WallpaperBlindLayout);
 
       // カスタムレイアウトインスタンスを取得
       WallpaperBlindLayout wallpaperBlindLayout = getWallpaperBlindLayout();
@@ -66,10 +66,10 @@ namespace App
     {
       Debug.Log(string.Format("App.WallpaperBlindLayoutImplement onRelease!"));
 
-      Global.releaseGroupMesh(getMainFrame(), (uint)Global.TextureGroupId.Wallpaper);
-      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.TextureGroupId.Wallpaper);
-      Global.releaseGroupFont(getMainFrame(), (uint)Global.TextureGroupId.Wallpaper);
-      Global.releaseGroupTexture(getMainFrame(), (uint)Global.TextureGroupId.Wallpaper);
+      Global.releaseGroupMesh(getMainFrame(), (uint)Global.GroupNumber.WallpaperBlindLayout);
+      Global.releaseGroupAnimation(getMainFrame(), (uint)Global.GroupNumber.WallpaperBlindLayout);
+      Global.releaseGroupFont(getMainFrame(), (uint)Global.GroupNumber.WallpaperBlindLayout);
+      Global.releaseGroupTexture(getMainFrame(), (uint)Global.GroupNumber.WallpaperBlindLayout);
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ namespace App
     /// </summary>
     public static GameBackgroundSprite createSprite(MainFrame mainFrame)
     {
-      GameBackgroundSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(GameBackgroundSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject()) as GameBackgroundSprite;
+      GameBackgroundSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(GameBackgroundSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as GameBackgroundSprite;
       return sprite;
     }
 

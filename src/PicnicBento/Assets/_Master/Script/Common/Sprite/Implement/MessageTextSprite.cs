@@ -15,7 +15,7 @@ namespace App
     /// </summary>
     public static MessageTextSprite createSprite(MainFrame mainFrame)
     {
-      MessageTextSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(MessageTextSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject()) as MessageTextSprite;
+      MessageTextSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(MessageTextSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as MessageTextSprite;
       return sprite;
     }
 

@@ -15,7 +15,7 @@ namespace App
     /// </summary>
     public static OrderBallonSprite createSprite(MainFrame mainFrame)
     {
-      OrderBallonSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(OrderBallonSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject()) as OrderBallonSprite;
+      OrderBallonSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(OrderBallonSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as OrderBallonSprite;
       return sprite;
     }
 

@@ -25,7 +25,7 @@ namespace App
       PopEffectSprite.OptionParameter optionParameter = new PopEffectSprite.OptionParameter();
       optionParameter.popEffectKind = popEffectKind;
 
-      PopEffectSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(PopEffectSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject(),null, optionParameter) as PopEffectSprite;
+      PopEffectSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(PopEffectSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject(),null, optionParameter) as PopEffectSprite;
       return sprite;
     }
 
@@ -61,7 +61,7 @@ namespace App
       this.setLayoutDisplayPriority((ushort)IngameCommon.DisplayPriority.PopEffect);
 
       // 描画用のキーフレームアニメーションコントローラを生成
-      m_KeyFrameAnimCtrl = getMainFrame().getAnimCtrlManager().createKeyFrameAnimCtrl(0, Global.LAYER_BG);
+      m_KeyFrameAnimCtrl = getMainFrame().getAnimCtrlManager().createKeyFrameAnimCtrl(0, (uint)Global.GroupNumber.IngameTask);
 
       // アニメーションを設定
       KeyFrameAnimData keyFrameAnimData = getMainFrame().getAnimDataManager().getKeyFrameAnimData((uint)popEffectKindInfo.animationId);

@@ -15,7 +15,7 @@ namespace App
     /// </summary>
     public static ResultTextSprite createSprite(MainFrame mainFrame)
     {
-      ResultTextSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(ResultTextSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject()) as ResultTextSprite;
+      ResultTextSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(ResultTextSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as ResultTextSprite;
       return sprite;
     }
 

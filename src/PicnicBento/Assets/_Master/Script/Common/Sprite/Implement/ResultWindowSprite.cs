@@ -13,7 +13,7 @@ namespace App
     /// </summary>
     public static ResultWindowSprite createSprite(MainFrame mainFrame)
     {
-      ResultWindowSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(ResultWindowSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject()) as ResultWindowSprite;
+      ResultWindowSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(ResultWindowSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as ResultWindowSprite;
       return sprite;
     }
 

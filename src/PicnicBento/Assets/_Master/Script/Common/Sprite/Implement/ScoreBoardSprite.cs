@@ -15,7 +15,7 @@ namespace App
     /// </summary>
     public static ScoreBoardSprite createSprite(MainFrame mainFrame)
     {
-      ScoreBoardSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(ScoreBoardSprite), 0, Global.LAYER_BG, null, mainFrame.getIngameGroupGameObject()) as ScoreBoardSprite;
+      ScoreBoardSprite sprite = mainFrame.getSpriteManager().createSprite(typeof(ScoreBoardSprite), 0, (uint)Global.GroupNumber.IngameTask, null, mainFrame.getIngameGroupGameObject()) as ScoreBoardSprite;
       return sprite;
     }
 
