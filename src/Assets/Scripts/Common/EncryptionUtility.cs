@@ -69,14 +69,14 @@ namespace Common
                     {
                         using (MemoryStream plainStream = new MemoryStream())
                         {
-                            Byte[] temperaryBuffer = new Byte[65536];
+                            Byte[] temporaryBuffer = new Byte[65536];
                             while (true)
                             {
-                                int readSize = readStream.Read(temperaryBuffer, 0, temperaryBuffer.Length);
+                                int readSize = readStream.Read(temporaryBuffer, 0, temporaryBuffer.Length);
                                 if (readSize <= 0)
                                     break;
 
-                                plainStream.Write(temperaryBuffer, 0, readSize);
+                                plainStream.Write(temporaryBuffer, 0, readSize);
                             }
 
                             plainBinary = plainStream.ToArray();

@@ -13,7 +13,7 @@ public class PageScrollRect : ScrollRect
 		GridLayoutGroup glg = content.GetComponent<GridLayoutGroup>();
 		m_PageWidth = glg.cellSize.x + glg.spacing.x;
 
-		m_AnchorePos = content.anchoredPosition;
+		m_AnchorPos = content.anchoredPosition;
 	}
 
 	protected override void Start()
@@ -47,14 +47,14 @@ public class PageScrollRect : ScrollRect
 					}
 					nextX = m_PageWidth * nextIndex * -1;
 
-					sub = (nextX - m_AnchorePos.x) * SUB_MOVE_RATE;
+					sub = (nextX - m_AnchorPos.x) * SUB_MOVE_RATE;
 					if (Mathf.Abs(sub) < POS_MOVE_MIN)
 					{
 						sub = POS_MOVE_MIN * m_MoveDir;
 					}
-					m_AnchorePos.x += sub;
+					m_AnchorPos.x += sub;
 
-					if (nextX >= m_AnchorePos.x)
+					if (nextX >= m_AnchorPos.x)
 					{
 						m_PageIndex = nextIndex;
 						end = true;
@@ -69,14 +69,14 @@ public class PageScrollRect : ScrollRect
 					}
 					nextX = m_PageWidth * nextIndex * -1;
 
-					sub = (nextX - m_AnchorePos.x) * SUB_MOVE_RATE;
+					sub = (nextX - m_AnchorPos.x) * SUB_MOVE_RATE;
 					if (Mathf.Abs(sub) < POS_MOVE_MIN)
 					{
 						sub = POS_MOVE_MIN * m_MoveDir;
 					}
-					m_AnchorePos.x += sub;
+					m_AnchorPos.x += sub;
 
-					if (nextX <= m_AnchorePos.x)
+					if (nextX <= m_AnchorPos.x)
 					{
 						m_PageIndex = nextIndex;
 						end = true;
@@ -90,29 +90,29 @@ public class PageScrollRect : ScrollRect
 				float sub = 0.0f;
 
 				// スクロールできなかった場合は残り分サブ
-				sub = (checkX - m_AnchorePos.x) * SUB_MOVE_RATE;
+				sub = (checkX - m_AnchorPos.x) * SUB_MOVE_RATE;
 				if (Mathf.Abs(sub) < POS_MOVE_MIN)
 				{
 					sub = POS_MOVE_MIN * m_MoveDir;
 				}
-				m_AnchorePos.x += sub;
+				m_AnchorPos.x += sub;
 
 				if (m_MoveDir < 0)
 				{
-					if (checkX >= m_AnchorePos.x)
+					if (checkX >= m_AnchorPos.x)
 					{
 						end = true;
 					}
 				}
 				else
 				{
-					if (checkX <= m_AnchorePos.x)
+					if (checkX <= m_AnchorPos.x)
 					{
 						end = true;
 					}
 				}
 			}
-			content.anchoredPosition = m_AnchorePos;
+			content.anchoredPosition = m_AnchorPos;
 
 			if (end)
 			{
@@ -136,7 +136,7 @@ public class PageScrollRect : ScrollRect
 	{
 		base.OnDrag(eventData);
 
-		m_AnchorePos = content.anchoredPosition;
+		m_AnchorPos = content.anchoredPosition;
 
 		if (eventData.delta.x < 0)
 		{
@@ -195,7 +195,7 @@ public class PageScrollRect : ScrollRect
 			}
 			m_MoveFlg = true;
 			StopMovement();
-			m_AnchorePos = content.anchoredPosition;
+			m_AnchorPos = content.anchoredPosition;
 		}
 	}
 
@@ -265,8 +265,8 @@ public class PageScrollRect : ScrollRect
 	{
 		// 指定したページの横座標に移動する
 		float posX = index * m_PageWidth;
-		m_AnchorePos.x = -posX;
-		content.anchoredPosition = m_AnchorePos;
+		m_AnchorPos.x = -posX;
+		content.anchoredPosition = m_AnchorPos;
 	}
 
 	public static readonly float		NEXT_MOVE_RATE	= 0.3f; // 次のページに遷移するドラッグ量の割合
@@ -278,6 +278,6 @@ public class PageScrollRect : ScrollRect
 	private bool		m_MoveFlg; // 移動中か
 	private int			m_MoveDir; // 移動方向 左マイナス、右プラス
 	private bool		m_NextMoveFlg; // 引っ張りすぎて次のページに移動
-	private Vector2		m_AnchorePos; // ずっと更新される
+	private Vector2		m_AnchorPos; // ずっと更新される
 }
 }

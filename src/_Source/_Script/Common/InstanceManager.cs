@@ -7,7 +7,7 @@ namespace Common
     /// </summary>
     public abstract class InstanceManager
     {
-        private static readonly uint                AUTO_ASSING_UNIQUE_ID              = 0u;            // 一意のIDの自動割り当て
+        private static readonly uint                AUTO_ASSIGN_UNIQUE_ID              = 0u;            // 一意のIDの自動割り当て
 
         private static readonly uint                AUTO_INCREMENT_UNIQUE_ID_TOP       = 0x80000000u;    // 自動割り当てIDの開始値
         private static readonly uint                AUTO_INCREMENT_UNIQUE_ID_END       = 0xffffffffu;    // 自動割り当てIDの終了値
@@ -126,7 +126,7 @@ namespace Common
         /// インスタンスをマップへ登録
         /// </summary>
         /// <param name="instance"></param>
-        public void regiserInstanceToMap(InstanceInterface instance)
+        public void registerInstanceToMap(InstanceInterface instance)
         {
             if (instance == null)
             {
@@ -173,7 +173,7 @@ namespace Common
         /// <returns></returns>
         protected uint assignUniqueId(uint requestUniqueId)
         {
-            if (requestUniqueId == AUTO_ASSING_UNIQUE_ID)
+            if (requestUniqueId == AUTO_ASSIGN_UNIQUE_ID)
             {
                 // 自動で割り当てる
                 if (m_InstanceMap.ContainsKey(m_AutoIncrementUniqueId) == true)

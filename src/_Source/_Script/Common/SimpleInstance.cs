@@ -206,7 +206,7 @@ namespace Common
             instance.startup(this, uniqueId, groupNumber, optionParameter);
 
             // インスタンスマップへ登録
-            regiserInstanceToMap(instance);
+            registerInstanceToMap(instance);
 
             // 初期化
             try

@@ -181,7 +181,7 @@ namespace Common
 				Sprite s = m_WorkSpriteObjectArray[patternIndex];
 				if(s != null)
 				{
-					p = getNormalizedPivotFromSrpiteObject(s);
+					p = getNormalizedPivotFromSpriteObject(s);
 				}
 			}
                         return p;
@@ -236,7 +236,7 @@ namespace Common
 
                         Texture2D   currentTexture            = spriteObject.texture;
                         Rect        currentTextureRect        = spriteObject.rect;
-                        Vector2     currentNormalizedPivot    = getNormalizedPivotFromSrpiteObject(spriteObject);
+                        Vector2     currentNormalizedPivot    = getNormalizedPivotFromSpriteObject(spriteObject);
                         float       currentPixelsPerUnit      = spriteObject.pixelsPerUnit;
                         Vector4     currentBorder             = spriteObject.border;
 
@@ -257,7 +257,7 @@ namespace Common
 
                 //=========================================================================
                 //=========================================================================
-                private static Vector2 getNormalizedPivotFromSrpiteObject(Sprite spriteObject)
+                private static Vector2 getNormalizedPivotFromSpriteObject(Sprite spriteObject)
                 {
                   Vector2 pivot = Vector2.zero;
 

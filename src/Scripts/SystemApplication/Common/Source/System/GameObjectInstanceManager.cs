@@ -53,7 +53,7 @@ namespace Common {
 			instance.startup(this, uniqueId, groupNumber, optionParameter);
 
 			// ゲームオブジェクトインスタンスデータマップに登録
-			regiserInstanceToMap(instance);
+			registerInstanceToMap(instance);
 
 			try {
 				instance.initialize();
