@@ -133,7 +133,10 @@ namespace Tests
 		{
 			Run run = Play();
 			string hole = "tap " + HOLES[0];
-			Assert.Contains("game_steam", run.Do(hole, "dump"));
+			string poured = run.Do(hole, "dump");
+			Assert.Contains("game_steam", poured);
+			Assert.Single(poured.Split('\n'), line => line.StartsWith("sound tane "));
+			Assert.Equal(1f, GameObject.Find("PopEffectSprite").transform.localScale.z);
 			Assert.Contains("game_tane", run.Line("TakoyakiSprite"));
 			string puff = run.Line("PopEffectSprite");
 			run.Do("frames 10");
@@ -169,6 +172,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FinishedAnimationStaysFinishedWhenPausedOrSteppedByLessThanAFrame()
+		{
+			Run run = Play();
+			Common.MainFrame mainFrame = run.game.mainFrame;
+			Common.KeyFrameAnimCtrl ctrl = mainFrame.getAnimCtrlManager().createKeyFrameAnimCtrl(0, (uint)Global.GroupNumber.IngameTask);
+			uint steam = (uint)IngameCommon.getPopEffectKindInfo(IngameCommon.PopEffectKind.Steam).animationId;
+			ctrl.changeAnimation(mainFrame.getAnimDataManager().getKeyFrameAnimData(steam), 0f, true);
+			while(!ctrl.isAnimationFinished())
+			{
+				ctrl.stepAnimation(1f);
+			}
+			ctrl.setAnimationPause(true);
+			ctrl.stepAnimation(1f);
+			Assert.True(ctrl.isAnimationFinished());
+			ctrl.setAnimationPause(false);
+			ctrl.stepAnimation(0.5f);
+			Assert.True(ctrl.isAnimationFinished());
+		}
+
+		[Fact]
 		public void DroppedTakoyakiLandsInTheNearestFreePlaceOnTheTrayElseInTheNearestFreeHole()
 		{
 			Run run = Play();
@@ -181,6 +204,10 @@ namespace Tests
 			run.Do("tap " + HOLES[0], "frames 2");
 			Drag(run, HOLES[2], HOLES[0]);
 			Assert.Equal(new[] { "138 1218", "374 1218", "636 1000", "636 1168" }, Takoyaki(run).OrderBy(p => p));
+
+			// On the tray's bottom edge, a pixel right of the middle: the bottom right place is nearer by less than a pixel.
+			Drag(run, HOLES[1], "721 502");
+			Assert.Contains("804 664", Takoyaki(run));
 		}
 
 		[Fact]

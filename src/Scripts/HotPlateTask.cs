@@ -131,7 +131,6 @@ namespace App
             takoyakiTask.relateToHotPlate(holeIndex);
 
             getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.TANE, -1, 1.0f, 0, 1.0f);
-            getMainFrame().getSoundManager().playSE((int)SoundSeList.SE_NO.TANE, -1, 1.0f, 0, 1.0f);
         }
 
         /// <summary>

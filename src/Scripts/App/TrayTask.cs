@@ -25,7 +25,7 @@ namespace App
 			public static readonly PlaceSortWorkComparer instance = new PlaceSortWorkComparer();
 			public int Compare( PlaceSortWork work1, PlaceSortWork work2 )
 			{
-				return( ( int )work1.distance - ( int )work2.distance );
+				return( work1.distance.CompareTo( work2.distance ) );
 			}
 		}
 		//===========================================================================

@@ -178,9 +178,10 @@ public class CanvasSprite : SpriteBase {
   }
 
   private void applyLocalScale() {
-    m_RectTransform.localScale = new Vector2(
+    m_RectTransform.localScale = new Vector3(
       m_HorizontalFlip ? -m_Scale.x : m_Scale.x,
-      m_VerticalFlip ? -m_Scale.y : m_Scale.y
+      m_VerticalFlip ? -m_Scale.y : m_Scale.y,
+      1.0f
     );
   }
 

@@ -184,7 +184,7 @@ public class SimpleSprite : SpriteBase {
 
   private void applyLocalScale() {
     Vector2 renderingFitScale = calculateRenderingFitScale();
-    m_Transform.localScale = Vector2.Scale(m_Scale, renderingFitScale);
+    m_Transform.localScale = new Vector3(m_Scale.x * renderingFitScale.x, m_Scale.y * renderingFitScale.y, 1.0f);
   }
 
   private void applyCollider2DOffset() {

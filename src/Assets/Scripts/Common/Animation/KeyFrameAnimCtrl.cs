@@ -432,7 +432,7 @@ namespace Common
     GameObject gameObject = targetObject as GameObject;
     if (gameObject != null) {
      Vector3 localScale = gameObject.transform.localScale;
-     gameObject.transform.localScale = new Vector3(scale.x, scale.y, localScale.z);
+     gameObject.transform.localScale = new Vector3((localScale.x < 0.0f ? -scale.x : scale.x), (localScale.y < 0.0f ? -scale.y : scale.y), localScale.z);
     }
    }
    public virtual Vector2 getScale(object targetObject)
@@ -441,7 +441,7 @@ namespace Common
     GameObject gameObject = targetObject as GameObject;
     if (gameObject != null) {
      Vector3 localScale = gameObject.transform.localScale;
-     scale = new Vector2(localScale.x, localScale.y);
+     scale = new Vector2(Math.Abs(localScale.x), Math.Abs(localScale.y));
     }
     return scale;
    }
@@ -751,7 +751,7 @@ namespace Common
     ElementValueWork work = m_ElementValueWorkArray[elementIndex];
     int keyFrameIndex = work.getKeyFrameIndex();
     float timeInKeyFrame = work.getTimeInKeyFrame();
-    bool arrivedToEdge = false;
+    bool arrivedToEdge = (progressTime == 0.0f) && work.getArrivedToEdge();
     KeyFrameAnimData.KeyFrame keyFrame = sequence.getKeyFrame(keyFrameIndex);
     if (keyFrame != null) {
      if (progressTime > 0.0f) {
@@ -764,13 +764,13 @@ namespace Common
        int nextKeyFrameIndex = sequence.getNextKeyFrameIndex(keyFrameIndex);
        if (keyFrameIndex == nextKeyFrameIndex) {
         arrivedToEdge = true;
-        timeInKeyFrame = (float)(keyFrameTime - 1);
+        timeInKeyFrame = (float)keyFrameTime;
         break;
        }
        KeyFrameAnimData.KeyFrame nextKeyFrame = sequence.getKeyFrame(nextKeyFrameIndex);
        if (nextKeyFrame == null) {
         arrivedToEdge = true;
-        timeInKeyFrame = (float)(keyFrameTime - 1);
+        timeInKeyFrame = (float)keyFrameTime;
         break;
        }
        timeInKeyFrame -= keyFrameTime;

@@ -165,7 +165,7 @@ public class SimpleText : TextBase
     public override void
     setScale(Vector2 scale)
     {
-        m_Transform.localScale = scale;
+        m_Transform.localScale = new Vector3(scale.x, scale.y, 1.0f);
     }
 
 

@@ -527,7 +527,7 @@ namespace Common
 		/// </summary>
 		private void applyLocalScale()
 		{
-			m_RectTransform.localScale = new Vector2( m_HorizontalFlip ? -m_Scale.x : m_Scale.x, m_VerticalFlip ? -m_Scale.y : m_Scale.y );
+			m_RectTransform.localScale = new Vector3( m_HorizontalFlip ? -m_Scale.x : m_Scale.x, m_VerticalFlip ? -m_Scale.y : m_Scale.y, 1.0f );
 		}
 
 		/// <summary>
