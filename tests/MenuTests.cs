@@ -56,9 +56,11 @@ namespace Tests
 			run.Do("tap PageBackButton", "frames 2");
 			Assert.Equal(2, Page(run));
 
+			UnityEngine.Font headerFont = UnityEngine.GameObject.Find("HeaderTitleText").GetComponent<Common.SimpleText>().getFont().getFontObject();
 			string title = run.Do("tap CloseButton", "frames 2", "dump");
 			Assert.Contains("image StartButton", title);
 			Assert.Contains("sound common_bgm volume=1.00 loop=true", title);
+			Assert.True(headerFont == null);
 		}
 
 		[Fact]

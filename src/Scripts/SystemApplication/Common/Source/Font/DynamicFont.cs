@@ -22,6 +22,7 @@ namespace Common {
 		/// <param name="fontNameArray">フォント名配列</param>
 		/// <param name="fontHeight">フォントの文字高さ（ドット単位）</param>
 		public void setupDynamicFont(string[] fontNameArray, int fontHeight) {
+			releaseDynamicFont();
 			m_FontObject = Font.CreateDynamicFontFromOSFont(fontNameArray, System.Math.Max(fontHeight, 1));
 		}
 
@@ -30,6 +31,7 @@ namespace Common {
 			if(m_FontObject == null) {
 				return;
 			}
+			Object.Destroy(m_FontObject);
 			m_FontObject = null;
 		}
 
