@@ -177,6 +177,9 @@ namespace Tests
 			Assert.Null(cache.findCache(Key("GET", GalleryUrl, "1")));
 			Assert.Null(cache.findCache(Key("GET", BannerUrl, "2")));
 			Assert.Null(cache.findCache(Key("GET", BannerUrl, "1", new Dictionary<string, string> { ["x"] = "y" })));
+
+			cache.entryCache(Key("GET", GalleryUrl, "1", new Dictionary<string, string> { ["x"] = "y", ["z"] = "w" }), contents);
+			Assert.Same(contents, cache.findCache(Key("GET", GalleryUrl, "1", new Dictionary<string, string> { ["z"] = "w", ["x"] = "y" })));
 		}
 
 		[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -466,7 +467,7 @@ namespace Common
 				if( url != null ) combinedString.Append(url);
 				if( parameterMap != null )
 				{
-					foreach( KeyValuePair<string, string> parameter in parameterMap )
+					foreach( KeyValuePair<string, string> parameter in parameterMap.OrderBy(pair => pair.Key, StringComparer.Ordinal) )
 					{
 						combinedString.Append(parameter.Key);
 						combinedString.Append(parameter.Value);
@@ -474,7 +475,7 @@ namespace Common
 				}
 				if( addHeaderMap != null )
 				{
-					foreach( KeyValuePair<string, string> parameter in addHeaderMap )
+					foreach( KeyValuePair<string, string> parameter in addHeaderMap.OrderBy(pair => pair.Key, StringComparer.Ordinal) )
 					{
 						combinedString.Append(parameter.Key);
 						combinedString.Append(parameter.Value);
