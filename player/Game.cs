@@ -62,7 +62,7 @@ namespace Player
 				{
 					run(words);
 				}
-				catch(Exception exception) when(exception is FormatException || exception is ArgumentException || exception is IndexOutOfRangeException)
+				catch(Exception exception) when(exception is FormatException || exception is OverflowException || exception is ArgumentException || exception is IndexOutOfRangeException)
 				{
 					m_Output.Append("bad command: ").Append(commandLine.Trim()).Append('\n');
 				}

@@ -17,7 +17,7 @@ namespace Player
 				{
 				case "--save": save = args[i + 1]; break;
 				case "--resources": resources = args[i + 1]; break;
-				case "--platform": platform = args[i + 1]; break;
+				case "--platform" when Enum.TryParse(args[i + 1], true, out UnityEngine.RuntimePlatform _): platform = args[i + 1]; break;
 				default:
 					Console.Error.WriteLine("usage: Player [--save DIR] [--resources DIR] [--platform Android]");
 					return 2;

@@ -199,5 +199,12 @@ namespace Tests
 			Assert.True(first == null);
 			Assert.True(second == null);
 		}
+
+		[Fact]
+		public void MisspelledPlatformGetsTheUsageAndANumberOutOfRangeIsABadCommand()
+		{
+			Assert.Equal(2, Player.Program.Main(new[] { "--platform", "Andriod" }));
+			Assert.Equal("bad command: frames 99999999999\n", new Run().Do("frames 99999999999"));
+		}
 	}
 }
