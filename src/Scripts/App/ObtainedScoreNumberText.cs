@@ -22,8 +22,8 @@ namespace App
 
 		public void setObtainedScore( int obtainedScore )
 		{
-			// 同じなら何もしない
-			if( m_ObtainedScore == obtainedScore )
+			// 同じでフォント設定済みなら何もしない
+			if( ( m_ObtainedScore == obtainedScore ) && ( getFont() != null ) )
 			{
 				return;
 			}

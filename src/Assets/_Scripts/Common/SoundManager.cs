@@ -191,7 +191,7 @@ public class SoundManager {
     float vol = vol_rate * ((float)param.Vol / VOL_MAX);
     AudioClip audio_clip = getAudioClip(CHANNEL_TYPE.SE, resource_name, channel_data);
     bool play_flg = true;
-    if (channel_no > 0 && channel_data.getNowAudioClip() == audio_clip) {
+    if (channel_no >= 0 && channel_data.getNowAudioClip() == audio_clip) {
       if (m_ContinuouslyPlayFrame <= m_SEPlayFrameCountList[channel_no]) {
         m_SEPlayFrameCountList[channel_no] = 0;
       } else {

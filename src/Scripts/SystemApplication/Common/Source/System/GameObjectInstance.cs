@@ -184,6 +184,7 @@ namespace Common {
 
 				for(int index = 0; index < m_RigidbodyArray.Length; index++) {
 					m_RigidbodyArray[index].Sleep();
+					m_RigidbodyArray[index].useGravity = false;
 				}
 			}
 
